@@ -45,5 +45,14 @@ namespace calrivel.jbdict.Properties {
                 return ((string)(this["JBDictionaryDesktop_service_feedback_Feedback"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://service.example:8887/webservices/checker/CheckUpdates/UploadFile.ashx")]
+        public string JBDictionaryDesktop_uploader_UploadFile {
+            get {
+                return ((string)(this["JBDictionaryDesktop_uploader_UploadFile"]));
+            }
+        }
     }
 }

@@ -121,6 +121,7 @@ namespace calrivel.jbdict.main
             this.menuDictionaryImportWords = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator9 = new System.Windows.Forms.ToolStripSeparator();
             this.menuDictionaryDownload = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuDictionaryUploadDicts = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator13 = new System.Windows.Forms.ToolStripSeparator();
             this.menuDictionarySendDictsToPda = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
@@ -225,6 +226,7 @@ namespace calrivel.jbdict.main
             this.toolStripSeparator6,
             this.menuDictionaryImport,
             this.menuDictionaryDownload,
+            this.menuDictionaryUploadDicts,
             this.toolStripSeparator13,
             this.menuDictionarySendDictsToPda,
             this.toolStripSeparator1,
@@ -292,6 +294,13 @@ namespace calrivel.jbdict.main
             this.menuDictionaryDownload.Size = new System.Drawing.Size(215, 22);
             this.menuDictionaryDownload.Text = "Down&load Dictionary...";
             this.menuDictionaryDownload.Click += new System.EventHandler(this.menuDictionaryDownload_Click);
+            // 
+            // menuDictionaryUploadDicts
+            // 
+            this.menuDictionaryUploadDicts.Name = "menuDictionaryUploadDicts";
+            this.menuDictionaryUploadDicts.Size = new System.Drawing.Size(215, 22);
+            this.menuDictionaryUploadDicts.Text = "&Upload Dictionaries...";
+            this.menuDictionaryUploadDicts.Click += new System.EventHandler(this.menuDictionaryUploadDicts_Click);
             // 
             // toolStripSeparator13
             // 
@@ -952,6 +961,7 @@ namespace calrivel.jbdict.main
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator6;
         private System.Windows.Forms.ToolStripMenuItem menuDictionarySendDictsToPda;
+        private System.Windows.Forms.ToolStripMenuItem menuDictionaryUploadDicts;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
         private System.Windows.Forms.ToolStripMenuItem menuOptionsSendFontToPda;
         private ToolStripMenuItem menuDictionaryImportPackage;
@@ -2240,6 +2250,9 @@ namespace calrivel.jbdict.main
             {
                 // Terminate dictionary if inited
                 BinarySearcher.TermBinarySearcher();
+
+                uploader.UploadDictsDialog dlgForm = new uploader.UploadDictsDialog();
+                dlgForm.ShowDialog(this);
             }
             catch (Exception ex)
             {

@@ -223,7 +223,7 @@ namespace calrivel.jbdict.uploader
             {
                 bProgress = true;
 
-                String sUploadWebService = "http://service.example:8887/webservices/checker/CheckUpdates/UploadFile.ashx";
+                String sUploadWebService = Properties.Settings.Default.JBDictionaryDesktop_uploader_UploadFile;
                 this.fileUploader = new FileUploader(sUploadWebService);
 
                 fileUploader.UploadProgressChanged +=
@@ -311,7 +311,7 @@ namespace calrivel.jbdict.uploader
             }
         }
 
-        void fileUploader_UploadProgressChanged(FileUploader sender,
+        void fileUploader_UploadProgressChanged(Object sender,
             int percent, long bytesUpload, long fileSize)
         {
             // Progress that arrives when the worker is not running is dropped.
