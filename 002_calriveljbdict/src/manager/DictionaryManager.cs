@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using calrivel.jbdict.tracker;
-using calrivel.jbdict.entities;
 using System.ComponentModel;
 
 namespace calrivel.jbdict.manager

@@ -6,7 +6,6 @@ using Microsoft.Win32;
 using calrivel.jbdict.tools;
 using System.Runtime.InteropServices;
 using System.Drawing.Text;
-using calrivel.jbdict.main.logic;
 
 namespace calrivel.jbdict.tools {
 	public class FontUtils {

@@ -1,10 +1,13 @@
 using System.Collections;
 using System.Windows.Forms;
 
-using calrivel.jbdict.mediadata;
-
 namespace calrivel.jbdict.factory.providers
 {
+	/// <summary>
+	/// Callback that receives progress text from the import worker.
+	/// </summary>
+	public delegate void WriteMessage(string sMsg);
+
     /// <summary>
     /// Data object for collecting all user defined data for importing dictionary. Used by WinCE providers
     /// </summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using calrivel.jbdict.factory.ui;
 
 namespace calrivel.jbdict.factory.providers.cedict {
 	

@@ -10,7 +10,6 @@ using calrivel.jbdict.factory;
 using calrivel.jbdict.settings;
 using calrivel.jbdict.tools;
 using calrivel.jbdict.manager;
-using calrivel.jbdict.global;
 
 
 namespace calrivel.jbdict.factory.providers.other

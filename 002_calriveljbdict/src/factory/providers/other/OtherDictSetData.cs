@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using calrivel.jbdict.factory.general;
 using calrivel.jbdict.settings;
 using calrivel.jbdict.tools;
 

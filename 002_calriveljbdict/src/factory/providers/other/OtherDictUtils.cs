@@ -4,7 +4,6 @@ using System.IO;
 using System.Xml;
 using System.Globalization;
 using calrivel.jbdict.tools;
-using calrivel.jbdict.common;
 using calrivel.jbdict.settings;
 
 namespace calrivel.jbdict.factory.providers.other

@@ -1,0 +1,92 @@
+using System;
+using System.Collections;
+using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
+using Xunit;
+
+using calrivel.jbdict.factory;
+using calrivel.jbdict.impex;
+using calrivel.jbdict.settings;
+using calrivel.jbdict.tools;
+
+namespace calrivel.jbdict.tests
+{
+	/// <summary>
+	/// Gives a test class a fresh, empty USERPROFILE with freshly loaded settings.
+	/// </summary>
+	public class UserProfileFixture
+	{
+		public string sDir;
+
+		public UserProfileFixture()
+		{
+			sDir = Path.Combine(Path.GetTempPath(), "jbtest-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(sDir);
+			Environment.SetEnvironmentVariable("USERPROFILE", sDir);
+			ClientSettings.LoadSettings();
+		}
+	}
+
+	[Collection("userprofile")]
+	public class FoundationTests
+	{
+		private UserProfileFixture profile = new UserProfileFixture();
+
+		[Fact]
+		public void SettingsRoundTripThroughSettingsFile()
+		{
+			DictSettings.WordListLength = 33;
+			DictSettings.DictionaryAutoSelect = false;
+			DictSettings.ProVendorID = 1234567890123L;
+			DictSettings.SelectedDictionary = "Bulgarian-English Dictionary";
+			Hashtable hm = ClientSettings.GetProviderSettings("dictionary_providers", "edict");
+			ClientSettings.SetHashSetting(hm, "importFile", "/tmp/edict.zip");
+			ClientSettings.SetProviderSettings("dictionary_providers", "edict", hm);
+			ClientSettings.SaveSettings();
+			Assert.True(File.Exists(Path.Combine(Globals.GetAppUserDir(), "settings.xml")));
+
+			ClientSettings.LoadSettings();
+			Assert.Equal(33, DictSettings.WordListLength);
+			Assert.False(DictSettings.DictionaryAutoSelect);
+			Assert.Equal(1234567890123L, DictSettings.ProVendorID);
+			Assert.Equal("Bulgarian-English Dictionary", DictSettings.SelectedDictionary);
+			Assert.Equal("/tmp/edict.zip", ClientSettings.GetHashSetting(ClientSettings.GetProviderSettings("dictionary_providers", "edict"), "importFile", ""));
+			// unset values fall back to their defaults
+			Assert.Equal(DictSettings.DEFAULT_HISTORY_LIST_LENGTH, DictSettings.HistoryListLength);
+			Assert.True(DictSettings.IsProviderAllowed("edict"));
+		}
+
+		[Fact]
+		public void PackageIsExtractedOnlyWithDescriptorAtRoot()
+		{
+			string sZip = Path.Combine(profile.sDir, "pack.zip");
+			using (ZipOutputStream zos = new ZipOutputStream(File.Create(sZip)))
+			{
+				foreach (string sName in new string[] { "package_descr.xml", "dicts/a.jbd" })
+				{
+					zos.PutNextEntry(new ZipEntry(sName));
+					byte[] bt = sName.StringToBytesUtf8();
+					zos.Write(bt, 0, bt.Length);
+				}
+			}
+			string sDir = ImportPackageHelper.InitPackageImport(sZip, null);
+			Assert.Equal("dicts/a.jbd", File.ReadAllText(Path.Combine(sDir, "dicts", "a.jbd")));
+
+			string sBad = Path.Combine(profile.sDir, "bad.zip");
+			using (ZipOutputStream zos = new ZipOutputStream(File.Create(sBad)))
+			{
+				zos.PutNextEntry(new ZipEntry("dicts/package_descr.xml"));
+			}
+			Exception ex = Assert.Throws<Exception>(() => ImportPackageHelper.InitPackageImport(sBad, null));
+			Assert.Contains("package descriptor not found", ex.Message);
+		}
+
+		[Fact]
+		public void FactoryFindsProvidersByNamespace()
+		{
+			ArrayList alNames = DictionaryProviderFactory.GetAllProviderNames();
+			Assert.Contains("EDICT", alNames);
+			Assert.Contains("OTHER", alNames);
+		}
+	}
+}
