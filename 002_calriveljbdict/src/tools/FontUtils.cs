@@ -37,8 +37,8 @@ namespace calrivel.jbdict.tools {
 		private const String sFontsDirKey = "Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders";
 		
 		/// <summary>
-		/// An empty or null word counts as suitable; otherwise one glyph index of zero for any
-		/// character rejects the font.
+		/// An empty or null word counts as suitable; otherwise one glyph marked missing (0xFFFF)
+		/// for any character rejects the font.
 		/// </summary>
 		public static bool IsFontSuitable(System.Drawing.Graphics graphics, String sWord, System.Drawing.Font font) {
 			if (sWord==null || sWord.Length==0) {
@@ -55,7 +55,7 @@ namespace calrivel.jbdict.tools {
 				int iG = GetGlyphIndices(hdc, sWord, iLen, aShortGlyphs, 0xFFFF);
 				graphics.ReleaseHdc(hdc);
 				for (int i=0; i<iLen; i++) {
-					if (aShortGlyphs[i]==0) {
+					if (aShortGlyphs[i]==-1) {
 						return false;
 					}
 				}
