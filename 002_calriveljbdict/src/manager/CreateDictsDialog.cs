@@ -670,16 +670,15 @@ namespace calrivel.jbdict.manager
 				//list of dictsets
 				IList dictsets = otherProv.GetTranslationsList();
                 // In edit mode the set's own name is dropped from the list so the check below does
-                // not reject it as its own duplicate. A renamed set still meets its old name
-                // there.
-                if (dictSet != null && dictsets.Contains(sTranName))
+                // not reject it as its own duplicate.
+                if (dictSet != null && dictsets.Contains(dictSet.DictSetName))
                 {
-                    dictsets.Remove(sTranName);
+                    dictsets.Remove(dictSet.DictSetName);
                 }
 
 				//list of dictionaries inside dictset
-				IList dictset_dicts = DictionaryProviderFactory.GetProviderDictNames(otherProv, dictSet != null ? sTranName : null);
-				IList dictset_dictfiles = DictionaryProviderFactory.GetProviderDictFiles(otherProv, dictSet != null ? sTranName : null);
+				IList dictset_dicts = DictionaryProviderFactory.GetProviderDictNames(otherProv, dictSet != null ? dictSet.DictSetName : null);
+				IList dictset_dictfiles = DictionaryProviderFactory.GetProviderDictFiles(otherProv, dictSet != null ? dictSet.DictSetName : null);
 
 				if(StringUtils.ListContainsString(dictsets, sTranName))
 				{

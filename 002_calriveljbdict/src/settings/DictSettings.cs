@@ -117,9 +117,6 @@ namespace calrivel.jbdict.settings
 				// Size is truncated to whole points, so a 10.5 pt font is saved as 10 and comes
 				// back smaller after a restart, while the current session keeps 10.5.
 				ClientSettings.SetClientSettingInt("generalFontSize", (int)value.Size);
-				// Setting a font always marks it as chosen by the user; only IsFontSelected can
-				// clear the flag again.
-				ClientSettings.SetClientSettingBool("fontSelected", true);
 
 				// The given font is cached as is, so it must not be disposed by the caller while
 				// the derived fonts and FontTranscription, FontArabicNumber and FontPhrase still

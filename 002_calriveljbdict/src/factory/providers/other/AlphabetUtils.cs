@@ -130,7 +130,7 @@ namespace calrivel.jbdict.factory.providers.other
         internal static string GetSystemAlphaRules(string sAlphaRules)
         {
             // Reverse of GetVisualAlphaRules. Operators become "gt", "ge", "lt", "le" or "eq", '&'
-            // and '^' become " ^ ", and every other character is written as its decimal code.
+            // and '^' become " ^ ", '*' stays, and every other character is written as its decimal code.
             // Example: ">= a" gives "ge 97".
             if (sAlphaRules == null || sAlphaRules.Length == 0)
                 return String.Empty;
@@ -199,6 +199,11 @@ namespace calrivel.jbdict.factory.providers.other
                 if (c == '|')
                 {
                     sb.Append(" | ");
+                    continue;
+                }
+                if (c == '*')
+                {
+                    sb.Append('*');
                     continue;
                 }
 

@@ -52,7 +52,7 @@ namespace calrivel.jbdict.factory.providers.other
     /// <summary>
     /// Reads one set descriptor; checks that product is "jbdict" and provider is "other", collects
     /// the set attributes and one entry per dictionary element. Read errors are shown to the user,
-    /// and whatever was parsed up to that point is still returned.
+    /// and the set is not returned.
     /// </summary>
     public static OtherDictSetData LoadDictSetDescriptor(string sDescrFile)
     {
@@ -222,10 +222,13 @@ namespace calrivel.jbdict.factory.providers.other
               break;
           }
         }
+        if ((dictSet.DictSetName == null) || (dictSet.DictSetName.Length == 0))
+          throw new Exception("Invalid other-dictionary-set descriptor '" + sDescrFile + "' - the set has no name!");
       }
       catch (Exception ex)
       {
         Globals.ShowError(ex);
+        return null;
       }
       finally
       {
@@ -236,8 +239,7 @@ namespace calrivel.jbdict.factory.providers.other
         }
       }
 
-      // This check runs after the catch, so a descriptor that failed halfway can still be returned
-      // if its minversion was read. A set that needs a newer app version than this assembly
+      // A set that needs a newer app version than this assembly
       // becomes null and is skipped by the caller.
       if ((dictSet.DictSetMinVersion != null) && (dictSet.DictSetMinVersion.Length > 0))
       {
@@ -374,7 +376,7 @@ namespace calrivel.jbdict.factory.providers.other
           else if (sCompExpr.StartsWith(@">") || sCompExpr.StartsWith(@"gt"))
           {
             arDataLocal.BoolOp = BoolOp.GT;
-            arDataLocal.IntCompareTo = OtherDictUtils.GetIntValue(sCompExpr.Substring(1).Trim());
+            arDataLocal.IntCompareTo = OtherDictUtils.GetIntValue(sCompExpr.Substring(sCompExpr.StartsWith(@">") ? 1 : 2).Trim());
           }
           else if (sCompExpr.StartsWith(@"<=") || sCompExpr.StartsWith(@"le"))
           {
@@ -384,12 +386,12 @@ namespace calrivel.jbdict.factory.providers.other
           else if (sCompExpr.StartsWith(@"<") || sCompExpr.StartsWith(@"lt"))
           {
             arDataLocal.BoolOp = BoolOp.LT;
-            arDataLocal.IntCompareTo = OtherDictUtils.GetIntValue(sCompExpr.Substring(1).Trim());
+            arDataLocal.IntCompareTo = OtherDictUtils.GetIntValue(sCompExpr.Substring(sCompExpr.StartsWith(@"<") ? 1 : 2).Trim());
           }
           else if (sCompExpr.StartsWith(@"=") || sCompExpr.StartsWith(@"eq"))
           {
             arDataLocal.BoolOp = BoolOp.EQ;
-            arDataLocal.IntCompareTo = OtherDictUtils.GetIntValue(sCompExpr.Substring(1).Trim());
+            arDataLocal.IntCompareTo = OtherDictUtils.GetIntValue(sCompExpr.Substring(sCompExpr.StartsWith(@"=") ? 1 : 2).Trim());
           }
           else if (sCompExpr.StartsWith(@"*"))
           {
