@@ -178,17 +178,17 @@ namespace calrivel.jbdict.pdasync
                 }
                 rapi.Connect();
                 // create the directories on a device
-                string sRootDir = Path.DirectorySeparatorChar + "My Documents" + Path.DirectorySeparatorChar + "JBdictionary" + Path.DirectorySeparatorChar;
+                string sRootDir = @"\My Documents\JBdictionary\";
                 if (!rapi.DeviceFileExists(sRootDir))
                 {
                     rapi.CreateDeviceDirectory(sRootDir);
                 }
-                sRootDir += "dicts" + Path.DirectorySeparatorChar;
+                sRootDir += @"dicts\";
                 if (!rapi.DeviceFileExists(sRootDir))
                 {
                     rapi.CreateDeviceDirectory(sRootDir);
                 }
-                sRootDir += sProvider + Path.DirectorySeparatorChar;
+                sRootDir += sProvider + @"\";
                 if (!rapi.DeviceFileExists(sRootDir))
                 {
                     rapi.CreateDeviceDirectory(sRootDir);
@@ -204,7 +204,7 @@ namespace calrivel.jbdict.pdasync
                     foreach (string transName in transFileNames)
                     {
                         string sLocalFile = DictUtils.GetDictionariesDir(sProvider) + Path.DirectorySeparatorChar + transName;
-                        string sDeviceFile = sRootDir + Path.DirectorySeparatorChar + transName;
+                        string sDeviceFile = sRootDir + transName;
                         // The translation files are copied before any dictionary, and the
                         // overwrite flag replaces copies left by an earlier sync.
                         rapi.CopyFileToDevice(sLocalFile, sDeviceFile, true);
@@ -221,7 +221,7 @@ namespace calrivel.jbdict.pdasync
                         name.Length > 0)
                     {
                         string sLocalFile = DictUtils.GetDictionariesDir(sProvider) + Path.DirectorySeparatorChar + sDictFile;
-                        string sDeviceFile = sRootDir + Path.DirectorySeparatorChar + sDictFile;
+                        string sDeviceFile = sRootDir + sDictFile;
                         rapi.CopyFileToDevice(sLocalFile, sDeviceFile, true);
                         SyncFileInfo fileInfo = new SyncFileInfo();
                         fileInfo.FileName = sDictFile;
@@ -231,14 +231,14 @@ namespace calrivel.jbdict.pdasync
                 // save the list # of synchronized files:
                 string sListFile = Globals.GetAppTempDir() + Path.DirectorySeparatorChar + sProvider + ".jblist";
                 SyncFileUtils.SaveFileList(list, sListFile);
-                string sDeviceListFile = sRootDir + Path.DirectorySeparatorChar + sProvider + ".jblist";
+                string sDeviceListFile = sRootDir + sProvider + ".jblist";
                 rapi.CopyFileToDevice(sListFile, sDeviceListFile, true);
                 File.Delete(sListFile);
                 // save the sync file info (the provider name)
                 sListFile = Globals.GetAppTempDir() + Path.DirectorySeparatorChar + sProvider + ".jbsync";
                 // The marker file holds just the provider short name, encoded as UTF-8.
                 File.WriteAllText(sListFile, sProvider, Encoding.UTF8);
-                sDeviceListFile = sRootDir + Path.DirectorySeparatorChar + sProvider + ".jbsync";
+                sDeviceListFile = sRootDir + sProvider + ".jbsync";
                 rapi.CopyFileToDevice(sListFile, sDeviceListFile, true);
                 File.Delete(sListFile);
                 // The device is released before the message box opens, so it is not held while the

@@ -284,12 +284,10 @@ namespace calrivel.jbdict.pdasync
                 string fontName = font.FontFamily.Name;
                 string fontFile = FontUtils.GetFontFileName(font);
 
-                // No RAPI connection exists yet here, so returning only leaves the dialog open;
-                // the finally block still restores the cursor.
+                // No RAPI connection exists yet here; the error keeps the dialog open.
                 if (fontFile == null || fontFile.Length == 0)
                     {
-                    //  error is already generated
-                    return;
+                    throw new Exception("The file of the font '" + fontName + "' is not found.");
                     }
 
                 rapi = new RAPI();
@@ -323,7 +321,7 @@ namespace calrivel.jbdict.pdasync
                 List<SyncFileInfo> listFonts = new List<SyncFileInfo>();
 
                 String srcPath = systemFontsDir + Path.DirectorySeparatorChar + fontFile;
-                String destPath = destDir + Path.DirectorySeparatorChar + fontFile;
+                String destPath = destDir + fontFile;
 
                 // Overwrite is true, so sending the same font again replaces the file already on
                 // the device.
@@ -337,7 +335,7 @@ namespace calrivel.jbdict.pdasync
                 //  Create the fonts meta-data file
                 String localFontListFilePath = Globals.GetAppTempDir() + Path.DirectorySeparatorChar + "fonts.jblist";
                 SyncFileUtils.SaveFileList(listFonts, localFontListFilePath);
-                String deviceFontnListFilePath = destDir + Path.DirectorySeparatorChar + "fonts.jblist";
+                String deviceFontnListFilePath = destDir + "fonts.jblist";
                 rapi.CopyFileToDevice(localFontListFilePath, deviceFontnListFilePath, true);
                 File.Delete(localFontListFilePath);
 
@@ -346,7 +344,7 @@ namespace calrivel.jbdict.pdasync
                 // The sync marker is written and copied last, so this run leaves it on the device
                 // only after the font and the font list were copied.
                 File.WriteAllText(localFontsSyncFilePath, "fonts", System.Text.Encoding.UTF8);
-                String deviceFontsSyncFilePath = destDir + Path.DirectorySeparatorChar + "fonts.jbsync";
+                String deviceFontsSyncFilePath = destDir + "fonts.jbsync";
                 rapi.CopyFileToDevice(localFontsSyncFilePath, deviceFontsSyncFilePath, true);
                 File.Delete(localFontsSyncFilePath);
 
