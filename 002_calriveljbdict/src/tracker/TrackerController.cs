@@ -7,7 +7,7 @@ namespace calrivel.jbdict.tracker
     /// <summary>
     /// 	Delegates and event handling
     /// </summary>
-    public delegate void NewUpdatesAvailableHandler(string sCurVersion, string sLastVersion);
+    public delegate void NewUpdatesAvailableHandler(object sender, ListEventArgs e);
     public delegate void TrackerFinishedHandler();
 
     ///-------------------------------------------------------------
