@@ -6,7 +6,8 @@ namespace OpenNETCF.Desktop.Communication {
 	/// Stand-in for OpenNETCF.Desktop.Communication.RAPI, the desktop side of ActiveSync's remote API to a
 	/// Windows CE device, with only the members the program calls. The device is the local folder named by
 	/// the environment variable RAPI_DEVICE_DIR: it is present when that folder exists, and a device path
-	/// ("\My Documents\JBdictionary\...", separated by '\') is the same path inside that folder.
+	/// ("\My Documents\JBdictionary\...", separated by '\') is the same path inside that folder. Connecting
+	/// makes the folder's "My Documents" when it is missing, as every Windows CE device has one.
 	/// </summary>
 	public class RAPI {
 
@@ -32,6 +33,7 @@ namespace OpenNETCF.Desktop.Communication {
 				throw new IOException("No device is connected.");
 			}
 			bConnected = true;
+			Directory.CreateDirectory(GetLocalPath("\\My Documents"));
 		}
 
 		public void Disconnect() {

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Text;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+using calrivel.jbdict.pdasync;
+using calrivel.jbdict.settings;
+using calrivel.jbdict.tools;
+
+namespace calrivel.jbdict.tests
+{
+	[Collection("userprofile")]
+	public class PdaTests
+	{
+		private UserProfileFixture profile = new UserProfileFixture();
+		private List<string> messages = new List<string>();
+
+		private static T Find<T>(Form dlg, string sName) where T : Control
+		{
+			return (T)dlg.Controls.Find(sName, true)[0];
+		}
+
+		// Runs a handler of the dialog; each message box it opens is closed and its text kept.
+		private void Run(Form dlg, string sHandler)
+		{
+			Timer tmr = new Timer();
+			tmr.Interval = 100;
+			tmr.Tick += delegate {
+				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null) {
+					messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+					box.Close();
+				}
+			};
+			tmr.Start();
+			dlg.GetType().GetMethod(sHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { dlg, EventArgs.Empty });
+			tmr.Stop();
+		}
+
+		private string DevicePath(params string[] aNames)
+		{
+			string sDevice = Path.Combine(profile.sDir, "device");
+			Environment.SetEnvironmentVariable("RAPI_DEVICE_DIR", sDevice);
+			return Path.Combine(sDevice, Path.Combine(aNames));
+		}
+
+		[Fact]
+		public void SendDictionariesCopiesSetFilesAndList()
+		{
+			string sOther = Path.Combine(DictSettings.DictionaryDirectory, "other");
+			Directory.CreateDirectory(sOther);
+			File.WriteAllText(Path.Combine(sOther, "bgen.jbxml"), "<descriptor product=\"jbdict\"><provider name=\"other\"/><dictset name=\"Bg-En\" resolveType=\"dictionary\">"
+				+ "<dictionary name=\"Bg-En\" file=\"bgen.jbd\"/><dictionary name=\"En-Bg\" file=\"enbg.jbd\"/></dictset></descriptor>");
+			File.WriteAllText(Path.Combine(sOther, "bgen.jbd"), "bg");
+			File.WriteAllText(Path.Combine(sOther, "enbg.jbd"), "en");
+			string sDicts = DevicePath("My Documents", "JBdictionary", "dicts", "other");
+			using (SendDictsToPdaDialog dlg = new SendDictsToPdaDialog())
+			{
+				Run(dlg, "OrganizeDictsDialog_Load");
+				Assert.Equal("Please connect the device", Find<Label>(dlg, "lblDeviceConnected").Text);
+				Run(dlg, "btnOK_Click");
+				Assert.StartsWith("Please connect the device", messages[0]);
+				Directory.CreateDirectory(DevicePath());
+				Run(dlg, "btnOK_Click");
+				Assert.True(dlg.ClosedWithOk);
+			}
+			Assert.StartsWith("2 dictionaries are copied", messages[1]);
+			Assert.Equal("en", File.ReadAllText(Path.Combine(sDicts, "enbg.jbd")));
+			Assert.Equal(new[] { "bgen.jbxml", "bgen.jbd", "enbg.jbd" }, File.ReadAllLines(Path.Combine(sDicts, "other.jblist")));
+			Assert.Equal("other", File.ReadAllText(Path.Combine(sDicts, "other.jbsync")));
+		}
+
+		[Fact]
+		public void SendFontCopiesFontFileAndList()
+		{
+			WinFontRegistry.Program.Main(null);
+			Directory.CreateDirectory(DevicePath());
+			FontFamily ffNoFile = new InstalledFontCollection().Families.First(ff => ff.IsStyleAvailable(FontStyle.Regular) && FontUtils.GetFontFileName(new Font(ff, 10)) == null);
+			using (SendFontsToPdaDialog dlg = new SendFontsToPdaDialog())
+			{
+				Find<TextBox>(dlg, "txtFontSample").Font = new Font(ffNoFile, 10);
+				Run(dlg, "btnOK_Click");
+				Assert.StartsWith("The file of the font '" + ffNoFile.Name + "' is not found.", messages[0]);
+				Find<TextBox>(dlg, "txtFontSample").Font = new Font("Droid Sans Fallback", 10);
+				Run(dlg, "btnOK_Click");
+				Assert.True(dlg.ClosedWithOk);
+			}
+			string sFonts = DevicePath("My Documents", "JBdictionary", "fonts");
+			Assert.Equal(new FileInfo("/usr/share/fonts/truetype/droid/DroidSansFallbackFull.ttf").Length, new FileInfo(Path.Combine(sFonts, "DroidSansFallbackFull.ttf")).Length);
+			Assert.Equal(new[] { "DroidSansFallbackFull.ttf\tDroid Sans Fallback" }, File.ReadAllLines(Path.Combine(sFonts, "fonts.jblist")));
+			Assert.Equal("fonts", File.ReadAllText(Path.Combine(sFonts, "fonts.jbsync")));
+		}
+
+		[Fact]
+		public void FontUtilsPicksFontWithTheGlyphs()
+		{
+			using (Bitmap bmp = new Bitmap(1, 1))
+			using (Graphics g = Graphics.FromImage(bmp))
+			{
+				Assert.True(FontUtils.IsFontSuitable(g, "Жаба", new Font("DejaVu Sans", 10)));
+				Assert.False(FontUtils.IsFontSuitable(g, "日本", new Font("DejaVu Sans", 10)));
+				Assert.Equal("Droid Sans Fallback", FontUtils.GetSuitableFontFamily(g, "日本").Name);
+			}
+		}
+	}
+}
