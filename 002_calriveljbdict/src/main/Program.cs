@@ -41,7 +41,7 @@ namespace calrivel.jbdict.main {
 
                 if (!Globals.appQuitting) Globals.appQuitting = true;
             } else {
-                calrivel.jbdict.tools.WinUtils.ShowApplication("Selrazo Dictionary");
+                calrivel.jbdict.tools.WinUtils.ShowApplication("Jitterbits Dictionary");
             }
         }
 

@@ -148,7 +148,11 @@ namespace calrivel.jbdict.factory.providers
 
 			// 2. Get the Type of the custom class
 			Type custType = assm != null ? assm.GetType(sClassName) : Type.GetType(sClassName);
-			if(custType == null) return null;
+			if(custType == null)
+			{
+				dictResolvers[sClassName] = null;
+				return null;
+			}
 
 			// 3. Create an instance of the custom clas
 			Object custDict = custType.GetConstructor(new Type[] { }).Invoke(null);
