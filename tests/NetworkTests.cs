@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using ICSharpCode.SharpZipLib.Zip;
+using Xunit;
+
+using calrivel.jbdict.impex;
+using calrivel.jbdict.service;
+using calrivel.jbdict.service.update;
+using calrivel.jbdict.settings;
+using calrivel.jbdict.tools;
+using calrivel.jbdict.tracker;
+using calrivel.jbdict.webupdater;
+
+namespace calrivel.jbdict.tests
+{
+	/// <summary>
+	/// The download, update and tracker jobs against the stand-in server (stubs/VendorWebServices), started per test
+	/// on a free port with a folder of its own; the program's settings are pointed at it.
+	/// </summary>
+	[Collection("userprofile")]
+	public class NetworkTests : IDisposable
+	{
+		private UserProfileFixture profile = new UserProfileFixture();
+		private string sSrvDir;
+		private Process server;
+
+		public NetworkTests()
+		{
+			sSrvDir = Path.Combine(profile.sDir, "server");
+			TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+			tcp.Start();
+			int iPort = ((IPEndPoint)tcp.LocalEndpoint).Port;
+			tcp.Stop();
+			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + typeof(VendorWebServices.Program).Assembly.Location + "\" " + iPort + " \"" + sSrvDir + "\"");
+			psi.UseShellExecute = false;
+			psi.RedirectStandardOutput = true;
+			server = Process.Start(psi);
+			Assert.StartsWith("VendorWebServices listening", server.StandardOutput.ReadLine());
+			ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(FileDownloader).Assembly.GetType("calrivel.jbdict.Properties.Settings").GetProperty("Default").GetValue(null);
+			foreach (string sName in new string[] { "update_CheckUpdates.CheckForUpdates", "jbdict_JBDictServices.JBDictServices" })
+			{
+				string[] a = sName.Split('.');
+				settings["JBDictionaryDesktop_service_" + a[0]] = "http://localhost:" + iPort + "/webservices/checker/CheckUpdates/" + a[1] + ".asmx";
+			}
+		}
+
+		public void Dispose()
+		{
+			server.Kill();
+		}
+
+		private void WritePackage(string sName, string sSet, params string[] aDicts)
+		{
+			using (ZipOutputStream zos = new ZipOutputStream(File.Create(Path.Combine(sSrvDir, "dicts", sName))))
+			{
+				string sDescr = "<package product=\"jbdict\"><provider name=\"other\"/><dictset name=\"" + sSet + "\"/>";
+				for (int i = 0; i < aDicts.Length; i++)
+				{
+					sDescr += "<dictionary name=\"" + aDicts[i] + "\" file=\"" + aDicts[i] + ".jbd\"/>";
+					zos.PutNextEntry(new ZipEntry(aDicts[i] + ".jbd"));
+					byte[] bt = new byte[40000];
+					new Random(i).NextBytes(bt);
+					BitConverter.GetBytes(100 + i).CopyTo(bt, 2);
+					zos.Write(bt, 0, bt.Length);
+				}
+				zos.PutNextEntry(new ZipEntry("package_descr.xml"));
+				byte[] btDescr = (sDescr + "</package>").StringToBytesUtf8();
+				zos.Write(btDescr, 0, btDescr.Length);
+			}
+		}
+
+		[Fact]
+		public void DownloadDictionaryListsPackagesDownloadsAndInstallsOne()
+		{
+			WritePackage("bgen.zip", "Bg-En", "Bulgarian-English", "English-Bulgarian");
+			WritePackage("deen.zip", "De-En", "German-English");
+			List<ServiceDictSetData> sets = ServiceDictSetUtils.GetDictSetsList(StringUtils.DecodeBase64(FileDownloader.GetServiceContent("dictsets", false)));
+			Assert.Equal(new string[] { "Bg-En", "De-En" }, sets.ConvertAll(s => s.ToString()).ToArray());
+			Assert.Equal("other", sets[0].DictProvider);
+			Assert.Equal("bgen", sets[0].PackageName);
+			Assert.Equal(new int[] { 100, 101 }, sets[0].Dicts.ConvertAll(d => d.Words).ToArray());
+			Assert.Equal(39, sets[0].Dicts[1].SizeKB);
+
+			int iLast = -1;
+			FileDownloader fd = new FileDownloader(sets[0].DownloadLink, Globals.GetAppTempDir());
+			fd.DownloadProgressChanged += delegate (FileDownloader f, int iPercent, long lDone, long lSize) { iLast = iPercent; };
+			string sFile = fd.StartDownload();
+			Assert.Equal(100, iLast);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(sSrvDir, "dicts", "bgen.zip")), File.ReadAllBytes(sFile));
+			Assert.Equal(2, ImportPackageHelper.ImportPackage(sFile, null, false));
+			Assert.True(File.Exists(Path.Combine(DictSettings.DictionaryDirectory, "other", "English-Bulgarian.jbd")));
+		}
+
+		[Fact]
+		public void CancelledDownloadLeavesNoFile()
+		{
+			WritePackage("bgen.zip", "Bg-En", "Bulgarian-English", "English-Bulgarian");
+			string sDir = Globals.GetAppTempDir();
+			FileDownloader fd = new FileDownloader(ServiceDictSetUtils.GetDictSetsList(FileDownloader.GetServiceContent("dictsets", true))[0].DownloadLink, sDir);
+			fd.DownloadProgressChanged += delegate { fd.IsDownloadCanceled = true; };
+			Assert.Equal(string.Empty, fd.StartDownload());
+			Assert.False(fd.IsDownloading);
+			Assert.Empty(Directory.GetFiles(sDir));
+		}
+
+		private void WriteSetups(params string[] aVersions)
+		{
+			foreach (string sVersion in aVersions)
+			{
+				File.WriteAllText(Path.Combine(sSrvDir, "setup", "jbsetup-" + sVersion + ".exe"), "setup " + sVersion);
+				File.WriteAllText(Path.Combine(sSrvDir, "setup", "jbsetup-" + sVersion + ".html"), "<p>New in " + sVersion + "</p>");
+			}
+		}
+
+		[Fact]
+		public void CheckForUpdatesAnswersLatestSetup()
+		{
+			WriteSetups("2.1.0.0", "2.10.0.0", "2.9.0.0");
+			string sResult = null;
+			ManualResetEvent done = new ManualResetEvent(false);
+			CheckUpdates ws = new CheckUpdates();
+			ws.GetVersionInfoCompleted += delegate (object sender, GetVersionInfoCompletedEventArgs e) { sResult = e.Result; done.Set(); };
+			ws.GetVersionInfoAsync(2L, DictSettings.ProVendorID, "*|||2.0.0.0|en");
+			Assert.True(done.WaitOne(10000));
+			string[] arr = StringUtils.DecodeBase64(sResult).Split('|');
+			Assert.Equal(new string[] { "3", "2.10.0.0", "<p>New in 2.10.0.0</p>" }, new string[] { arr[0], arr[1], arr[3] });
+			Assert.Equal("setup 2.10.0.0", File.ReadAllText(new FileDownloader(arr[5], Globals.GetAppTempDir()).StartDownload()));
+		}
+
+		[Theory]
+		[InlineData("2.1.0.0", true)]
+		[InlineData("2.0.0.0", false)]
+		public void TrackerHandsNewerVersionToHandler(string sServerVersion, bool bNotified)
+		{
+			WriteSetups(sServerVersion);
+			Form form = new Form();
+			IntPtr hWnd = form.Handle;
+			ListEventArgs args = null;
+			bool bFinished = false;
+			TrackerController tracker = new TrackerController(form);
+			tracker.newUpdatesAvailableHandler = delegate (object sender, ListEventArgs e) { args = e; };
+			tracker.trackerFinishedHandler = delegate { bFinished = true; };
+			tracker.StartTracker();
+			DateTime dtEnd = DateTime.Now.AddSeconds(10);
+			while (!(bFinished && (args != null || !bNotified)) && DateTime.Now < dtEnd)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			Application.DoEvents();
+			Assert.True(bFinished);
+			Assert.Equal(bNotified, args != null);
+			if (bNotified)
+			{
+				Assert.Equal(new object[] { "1", "2.1.0.0" }, new object[] { args.DataList[0], args.DataList[1] });
+			}
+			form.Dispose();
+		}
+	}
+}
