@@ -85,8 +85,8 @@ namespace calrivel.jbdict.tests
 		public void FactoryFindsProvidersByNamespace()
 		{
 			ArrayList alNames = DictionaryProviderFactory.GetAllProviderNames();
-			Assert.Contains("EDICT", alNames);
-			Assert.Contains("OTHER", alNames);
+			Assert.Contains("EDICT", alNames.ToArray());
+			Assert.Contains("OTHER", alNames.ToArray());
 		}
 	}
 }
