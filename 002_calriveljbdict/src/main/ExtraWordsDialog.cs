@@ -814,9 +814,11 @@ namespace calrivel.jbdict.main
                 // Optionally remove the extra words as they are now in the main dictionary.
                 sConfirm = "Do you want to clear current list of custom words for dictionary: "
                     + sDictName + "?";
-                if (lstWords.Items.Count > 0 && Globals.ShowQuestion(sConfirm) && File.Exists(sExtraFileName))
+                if (lstWords.Items.Count > 0 && Globals.ShowQuestion(sConfirm))
                 {
                     File.Delete(sExtraFileName);
+                    // Closing must not save the cleared words again.
+                    sExtraFileName = null;
                 }
                 // Reload the binary search engine with the new data.
                 BinarySearcher.TermBinarySearcher();

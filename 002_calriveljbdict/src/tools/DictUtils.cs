@@ -237,7 +237,8 @@ public class DictUtils
 	    return false;
 	if (sWord == null || sWord.Length == 0)
 	    return false;
-	bool bWordExists = BinarySearcher.FindWordStartingWith(sWord);
+	// Only the whole word counts, not a longer one starting with it ("car" is not "cart").
+	bool bWordExists = BinarySearcher.FindWordStartingWith(sWord) && BinarySearcher.MakeCompareWord(BinarySearcher.CurrentDictWord).Equals(BinarySearcher.MakeCompareWord(sWord));
 	// A record starts one byte past the searcher's word pointer.
 	long lWordPointer = BinarySearcher.CurrentWordPointer + 1;
 	if (!bWordExists)
@@ -325,6 +326,12 @@ public class DictUtils
 		dictFile.Seek(6, SeekOrigin.Begin);
 		fWriter.Write(iDataLen);
 	    }
+	}
+	else if (bWordExists)
+	{
+	    BinarySearcher.DictWordsCount -= 1;
+	    dictFile.Seek(2, SeekOrigin.Begin);
+	    fWriter.Write(BinarySearcher.DictWordsCount);
 	}
 	// Searcher positions are stale after the shift, so they are reset before returning.
 	BinarySearcher.SetLastWordPointer();

@@ -26,9 +26,9 @@ namespace calrivel.jbdict.tools
 
 				if(iSlash > iStart && iSlash < iClose)
 				{
-					// Replacing only up to the closing bracket leaves the text after it untouched;
+					// Replacing only between the brackets leaves the text around them untouched;
 					// the string length does not change, so iClose stays valid.
-					sWord = sWord.Substring(0, iClose + 1).Replace('/', ' ') + sWord.Substring(iClose + 1);
+					sWord = sWord.Substring(0, iStart) + sWord.Substring(iStart, iClose + 1 - iStart).Replace('/', ' ') + sWord.Substring(iClose + 1);
 				}
 
 				// Searching from iClose rather than iStart moves past the group just handled and

@@ -141,6 +141,7 @@ namespace calrivel.jbdict.factory.providers.cedict
 
                                         foreach (String s in cedictPinyin.Split("\n".ToCharArray()))
                                         {
+                                            cedictEnglish = cedictHanzi;
                                             String s1 = s.ToLower().Trim();
 
                                             // An empty result means the sense gives no usable key,
@@ -151,10 +152,8 @@ namespace calrivel.jbdict.factory.providers.cedict
                                                 s1 = ImportUtils.RemoveAbbrFromEnWord(s1);
                                                 if (!s1.Equals(enDictWord))
                                                 {
-                                                    // The value is only ever prepended to. A sense whose
-                                                    // text differs from its key adds that text before
-                                                    // what earlier senses of the same line already
-                                                    // added.
+                                                    // A sense whose text differs from its key adds that
+                                                    // text before the Chinese text.
                                                     cedictEnglish = s1 + "\r" + cedictEnglish;
                                                 }
 

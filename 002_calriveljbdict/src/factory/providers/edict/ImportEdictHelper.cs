@@ -29,8 +29,8 @@ namespace calrivel.jbdict.factory.providers.edict
 				DateTime dt = DateTime.Now;
 				using (FileStream fileStream = new FileStream(sFileName, System.IO.FileMode.Open))
 				{
-					// Code page 20932 is EUC-JP; the reader decodes with this encoding.
-					Encoding encoding = Encoding.GetEncoding(20932); // EUC-JP (JIS 0208-1990 and 0212-1990)
+					// Code page 51932 is EUC-JP (20932 is Windows only); the reader decodes with this encoding.
+					Encoding encoding = Encoding.GetEncoding(51932); // EUC-JP (JIS 0208-1990 and 0212-1990)
 					StreamReader reader = new StreamReader(fileStream, encoding);
 
 					int iLineNum = 0, iInterval = 0;
@@ -189,6 +189,7 @@ namespace calrivel.jbdict.factory.providers.edict
 
 									foreach (string sWord in sEnglishArr)
 									{
+										sEnglish = sKanji;
 										string sWordCorrected = sWord.ToLower().Trim();
 										string sWordDictionary = ImportUtils.GetEnDictWord(sWordCorrected);
 
@@ -199,9 +200,8 @@ namespace calrivel.jbdict.factory.providers.edict
 											sWordCorrected = ImportUtils.RemoveAbbrFromEnWord(sWordCorrected);
 											if (!sWordCorrected.Equals(sWordDictionary))
 											{
-												// Each differing form is put in front of sEnglish,
-												// which is not reset inside the loop, so later words
-												// of the same line also carry the earlier prefixes.
+												// The differing form is put in front of this word's
+												// Japanese text.
 												sEnglish = sWordCorrected + "\r" + sEnglish;
 											}
 
