@@ -86,13 +86,13 @@ namespace calrivel.jbdict.tests
 				Find<TextBox>(dlg, "txtFontSample").Font = new Font(ffNoFile, 10);
 				Run(dlg, "btnOK_Click");
 				Assert.StartsWith("The file of the font '" + ffNoFile.Name + "' is not found.", messages[0]);
-				Find<TextBox>(dlg, "txtFontSample").Font = new Font("Droid Sans Fallback", 10);
+				Find<TextBox>(dlg, "txtFontSample").Font = new Font("DejaVu Sans", 10);
 				Run(dlg, "btnOK_Click");
 				Assert.True(dlg.ClosedWithOk);
 			}
 			string sFonts = DevicePath("My Documents", "JBdictionary", "fonts");
-			Assert.Equal(new FileInfo("/usr/share/fonts/truetype/droid/DroidSansFallbackFull.ttf").Length, new FileInfo(Path.Combine(sFonts, "DroidSansFallbackFull.ttf")).Length);
-			Assert.Equal(new[] { "DroidSansFallbackFull.ttf\tDroid Sans Fallback" }, File.ReadAllLines(Path.Combine(sFonts, "fonts.jblist")));
+			Assert.Equal(File.ReadAllBytes(Path.Combine(FontUtils.GetSystemFontsDir(), "DejaVuSans.ttf")), File.ReadAllBytes(Path.Combine(sFonts, "DejaVuSans.ttf")));
+			Assert.Equal(new[] { "DejaVuSans.ttf\tDejaVu Sans" }, File.ReadAllLines(Path.Combine(sFonts, "fonts.jblist")));
 			Assert.Equal("fonts", File.ReadAllText(Path.Combine(sFonts, "fonts.jbsync")));
 		}
 

@@ -136,27 +136,30 @@ namespace calrivel.jbdict.tools {
 				   	String[] aValues = cpKey.GetValueNames();
 				   	foreach (string keyName in aValues) {
 				   		// Value names are matched by prefix; the first match is kept as a
-				   		// fallback, and a bold, italic or bold italic entry for the same name
-				   		// replaces it and ends the search.
+				   		// fallback, and the entry of exactly the name and style ("Name Bold (...)",
+				   		// or "Name (...)" for the regular style) replaces it and ends the search.
 				   		if (keyName.StartsWith(sFontName)) {
 				   			if (sFilename==null || sFilename.Length==0) {
 				   				sFilename = (string)cpKey.GetValue(keyName);
 				   			}
 				   			if ((font.Style & FontStyle.Bold)!=0 && (font.Style & FontStyle.Italic)!=0) {
-				   				if (keyName.StartsWith(sFontName + " Bold Italic")) {
+				   				if (keyName.StartsWith(sFontName + " Bold Italic (")) {
 						   			sFilename = (string)cpKey.GetValue(keyName);
 						   			break;
 						   		}
 				   			} else if ((font.Style & FontStyle.Bold)!=0) {
-				   				if (keyName.StartsWith(sFontName + " Bold")) {
+				   				if (keyName.StartsWith(sFontName + " Bold (")) {
 						   			sFilename = (string)cpKey.GetValue(keyName);
 						   			break;
 						   		}
 				   			} else if ((font.Style & FontStyle.Italic)!=0) {
-				   				if (keyName.StartsWith(sFontName + " Italic")) {
+				   				if (keyName.StartsWith(sFontName + " Italic (")) {
 						   			sFilename = (string)cpKey.GetValue(keyName);
 						   			break;
 						   		}
+				   			} else if (keyName.StartsWith(sFontName + " (")) {
+					   			sFilename = (string)cpKey.GetValue(keyName);
+					   			break;
 				   			}
 				   		}
 				   	}
