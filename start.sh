@@ -5,6 +5,7 @@ set -eu
 cd "$(dirname "$0")"
 export USERPROFILE="${USERPROFILE:-$HOME}"
 export MONO_IOMAP=all
+export RAPI_DEVICE_DIR="${RAPI_DEVICE_DIR:-$USERPROFILE/pda-device}"
 export JB_SERVER_DIR="${JB_SERVER_DIR:-$PWD/server-data}"
 mono stubs/WinFontRegistry/bin/Debug/net48/WinFontRegistry.exe
 mono stubs/VendorWebServices/bin/Debug/net48/VendorWebServices.exe &
