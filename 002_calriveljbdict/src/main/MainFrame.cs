@@ -1579,9 +1579,14 @@ namespace calrivel.jbdict.main
                     mywordholder.Translations = null;
                 }
                 // The translation is formatted in the hidden rtbTemp and copied over as RTF in one
-                // assignment, so rtbTemp must stay on the form.
-                RtbFormatTrans.FormatTranslation(word, rtbTemp);
-                rtbTranslation.Rtf = rtbTemp.Rtf;
+                // assignment, so rtbTemp must stay on the form. Mono's RTF writer garbles
+                // characters above U+00FF, so there it is formatted in place.
+                bool bMono = Type.GetType("Mono.Runtime") != null;
+                RtbFormatTrans.FormatTranslation(word, bMono ? rtbTranslation : rtbTemp);
+                if (!bMono)
+                {
+                    rtbTranslation.Rtf = rtbTemp.Rtf;
+                }
             }
             catch (Exception ex)
             {
