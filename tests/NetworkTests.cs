@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
@@ -162,6 +163,24 @@ namespace calrivel.jbdict.tests
 				Assert.Equal(new object[] { "1", "2.1.0.0" }, new object[] { args.DataList[0], args.DataList[1] });
 			}
 			form.Dispose();
+		}
+			// UpdateDialog reads the reply's fields 1, 3 and 5 and offers Update only for a newer version (numerically, 2.10 > 2.9)
+		[Theory]
+		[InlineData("3|2.10.0.0|2026-12-01|<p>new</p>|120|http://localhost/setup.exe", "2.10.0.0", true)]
+		[InlineData("1|1.9.0.0|2026-12-01|<p>old</p>|120|http://localhost/setup.exe", "1.9.0.0", false)]
+		[InlineData("", "", false)]
+		public void UpdateDialogOffersOnlyNewerVersion(string sReply, string sLast, bool bUpdate)
+		{
+			UpdateDialog dlg = new UpdateDialog(1);
+			BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
+			Func<string, Control> field = s => (Control)typeof(UpdateDialog).GetField(s, bf).GetValue(dlg);
+			field("txtCurVersion").Text = "2.9.0.0";
+			object args = Activator.CreateInstance(typeof(GetVersionInfoCompletedEventArgs), bf, null,
+				new object[] { new object[] { StringUtils.EncodeBase64(sReply) }, null, false, null }, null);
+			typeof(UpdateDialog).GetMethod("ws_GetVersionInfoCompleted", bf).Invoke(dlg, new object[] { null, args });
+			Assert.Equal(sLast, field("txtLastVersion").Text);
+			Assert.Equal(bUpdate, field("btnUpdate").Enabled);
+			dlg.Dispose();
 		}
 	}
 }

@@ -102,7 +102,7 @@ namespace VendorWebServices
 			}
 			catch (Exception ex)
 			{
-				Console.WriteLine(ex);
+				Console.WriteLine("  " + ex.GetType().Name + ": " + ex.Message);
 				try { Reply(ctx, 500, "text/plain", ex.Message); } catch (Exception) { }
 			}
 		}
@@ -145,6 +145,7 @@ namespace VendorWebServices
 				if (n is XmlElement) p[n.LocalName] = n.InnerText;
 			}
 			string sMethod = call.LocalName;
+			Console.WriteLine("  " + sMethod + "(" + string.Join(", ", p.Values) + ")");
 			string sResult;
 			try
 			{
