@@ -94,6 +94,7 @@ namespace calrivel.jbdict.main
             this.txtMessage.Multiline = true;
             this.txtMessage.Name = "txtMessage";
             this.txtMessage.ScrollBars = System.Windows.Forms.ScrollBars.Both;
+            this.txtMessage.Size = new System.Drawing.Size(375, 199);
             this.txtMessage.TabIndex = 0;
             // 
             // pnlButtons

@@ -1,0 +1,135 @@
+using System;
+using System.ComponentModel;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ICSharpCode.SharpZipLib.Zip;
+using Xunit;
+
+using calrivel.jbdict.main;
+using calrivel.jbdict.service;
+using calrivel.jbdict.service.feedback;
+using calrivel.jbdict.tools;
+using calrivel.jbdict.uploader;
+
+namespace calrivel.jbdict.tests
+{
+	/// <summary>
+	/// Feedback, log, font download and dictionary upload against the stand-in server (stubs/VendorWebServices),
+	/// started per test on a free port with a folder of its own.
+	/// </summary>
+	[Collection("userprofile")]
+	public class NetworkUserTests : IDisposable
+	{
+		private const BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
+		private UserProfileFixture profile = new UserProfileFixture();
+		private string sSrvDir;
+		private Process server;
+
+		public NetworkUserTests()
+		{
+			sSrvDir = Path.Combine(profile.sDir, "server");
+			TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+			tcp.Start();
+			string sUrl = "http://localhost:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/webservices/checker/CheckUpdates/";
+			tcp.Stop();
+			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + typeof(VendorWebServices.Program).Assembly.Location + "\" "
+				+ new Uri(sUrl).Port + " \"" + sSrvDir + "\"");
+			psi.UseShellExecute = false;
+			psi.RedirectStandardOutput = true;
+			server = Process.Start(psi);
+			Assert.StartsWith("VendorWebServices listening", server.StandardOutput.ReadLine());
+			ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(Globals).Assembly.GetType("calrivel.jbdict.Properties.Settings").GetProperty("Default").GetValue(null);
+			settings["JBDictionaryDesktop_service_update_CheckUpdates"] = sUrl + "CheckForUpdates.asmx";
+			settings["JBDictionaryDesktop_service_jbdict_JBDictServices"] = sUrl + "JBDictServices.asmx";
+			settings["JBDictionaryDesktop_service_feedback_Feedback"] = sUrl + "Feedback.asmx";
+			settings["JBDictionaryDesktop_uploader_UploadFile"] = sUrl + "UploadFile.ashx";
+		}
+
+		public void Dispose()
+		{
+			server.Kill();
+		}
+
+		private static T Field<T>(object o, string sName)
+		{
+			return (T)o.GetType().GetField(sName, bf).GetValue(o);
+		}
+
+		[Fact]
+		public void FeedbackWithErrorAndLogFileReachServer()
+		{
+			Feedback ws = new Feedback();
+			string sMessage;
+			string sReply = ws.SendFeedback2(2, 0, "*|||2.0.0.0|en", "Ann", "ann@example.org", "Lookup failed", new Exception("Disk error").ToString());
+			Assert.True(UploadUtils.ParseResponse(StringUtils.DecodeBase64(sReply), out sMessage));
+			string sText = File.ReadAllText(Directory.GetFiles(Path.Combine(sSrvDir, "feedback")).Single());
+			Assert.Contains("From: Ann <ann@example.org>", sText);
+			Assert.Contains("System.Exception: Disk error", sText);
+
+			byte[] btLog = "2026-12-14 INFO line 1\n2026-12-14 ERROR line 2\n".StringToBytesUtf8();
+			Assert.True(UploadUtils.ParseResponse(StringUtils.DecodeBase64(ws.SendLog(2, 0, "*|||2.0.0.0|en", "jbdict.log", btLog)), out sMessage));
+			Assert.Equal(btLog, File.ReadAllBytes(Directory.GetFiles(Path.Combine(sSrvDir, "logs"), "*-jbdict.log").Single()));
+		}
+
+		[Fact]
+		public void DownloadFontsDialogListsFontsAndDownloadsChosenOne()
+		{
+			foreach (string sFont in new string[] { "DejaVuSerif", "DejaVuSans" })
+			{
+				using (ZipOutputStream zos = new ZipOutputStream(File.Create(Path.Combine(sSrvDir, "fonts", sFont + ".zip"))))
+				{
+					zos.PutNextEntry(new ZipEntry(sFont + ".ttf"));
+					byte[] bt = File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/" + sFont + ".ttf");
+					zos.Write(bt, 0, bt.Length);
+				}
+			}
+			DownloadFontsDialog dlg = new DownloadFontsDialog();
+			typeof(DownloadFontsDialog).GetMethod("DownloadFontsDialog_Load", bf).Invoke(dlg, new object[] { null, EventArgs.Empty });
+			ListView lst = Field<ListView>(dlg, "lstFonts");
+			Assert.Equal(new string[] { "DejaVu Sans", "DejaVu Serif" }, lst.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+			Assert.Equal("DejaVu Serif (DejaVuSerif.ttf)", lst.Items[1].SubItems[3].Text);
+
+			IntPtr hWnd = lst.Handle;
+			lst.Items[1].Selected = true;
+			typeof(DownloadFontsDialog).GetMethod("btnDownload_Click", bf).Invoke(dlg, new object[] { null, EventArgs.Empty });
+			for (int i = 0; i < 200 && dlg.FontFile.Length == 0; i++)
+			{
+				Thread.Sleep(50);
+			}
+			Assert.Equal("DejaVu Serif", dlg.FontName);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(sSrvDir, "fonts", "DejaVuSerif.zip")), File.ReadAllBytes(dlg.FontFile));
+		}
+
+		[Fact]
+		public void UploadSendsAllFilesInOneSession()
+		{
+			string[] files = { Path.Combine(profile.sDir, "big.jbd"), Path.Combine(profile.sDir, "small.jbxml") };
+			byte[] btBig = new byte[120000];
+			new Random(1).NextBytes(btBig);
+			File.WriteAllBytes(files[0], btBig);
+			File.WriteAllText(files[1], "<descriptor/>");
+
+			UploadDictsDialog dlg = new UploadDictsDialog();
+			typeof(UploadDictsDialog).GetField("filesToUpload", bf).SetValue(dlg, files);
+			typeof(UploadDictsDialog).GetField("sDescription", bf).SetValue(dlg, "Two new files");
+			DoWorkEventArgs args = new DoWorkEventArgs(null);
+			typeof(UploadDictsDialog).GetMethod("worker_DoWork", bf).Invoke(dlg, new object[] { null, args });
+			Assert.False(args.Cancel);
+
+			string sSession = Directory.GetDirectories(Path.Combine(sSrvDir, "uploads")).Single();
+			Assert.Equal(btBig, File.ReadAllBytes(Path.Combine(sSession, "big.jbd")));
+			Assert.Equal("<descriptor/>", File.ReadAllText(Path.Combine(sSession, "small.jbxml")));
+			Assert.Contains("Description: Two new files", File.ReadAllText(Path.Combine(sSession, "session.txt")));
+			Assert.Equal("<upload><file name=\"big.jbd\" size=\"120000\" saved=\"false\" /><file name=\"small.jbxml\" size=\"13\" saved=\"false\" /></upload>",
+				File.ReadAllText(Path.Combine(sSession, "settings.xml")));
+			Assert.True(File.Exists(Path.Combine(sSession, "closed")));
+		}
+	}
+}
