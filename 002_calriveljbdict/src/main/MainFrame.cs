@@ -3078,8 +3078,9 @@ namespace calrivel.jbdict.main
             try
             {
                 // Copies the plain text of the selection, trimmed. The true flag keeps it on the
-                // clipboard after the application exits.
-                String sSel = rtbTranslation.Text.Substring(rtbTranslation.SelectionStart, rtbTranslation.SelectionLength).Trim();
+                // clipboard after the application exits. SelectedText, since Mono counts each line
+                // break twice in SelectionLength.
+                String sSel = rtbTranslation.SelectedText.Trim();
                 Clipboard.SetDataObject(sSel, true);
             }
             catch (Exception ex)
