@@ -5,6 +5,7 @@ using System.Drawing.Text;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -105,6 +106,35 @@ namespace calrivel.jbdict.tests
 				Assert.True(FontUtils.IsFontSuitable(g, "Жаба", new Font("DejaVu Sans", 10)));
 				Assert.False(FontUtils.IsFontSuitable(g, "日本", new Font("DejaVu Sans", 10)));
 				Assert.Equal("Droid Sans Fallback", FontUtils.GetSuitableFontFamily(g, "日本").Name);
+			}
+		}
+
+		[Fact]
+		public void InstalledFontIsDrawnAtOnce()
+		{
+			WinFontRegistry.Program.Main(null);
+			// A copy of DejaVu Sans Mono whose family no one has seen yet: its names become "Jbtest Sans Mono".
+			Encoding latin1 = Encoding.GetEncoding(28591);
+			string sFont = latin1.GetString(File.ReadAllBytes(Path.Combine(FontUtils.GetSystemFontsDir(), "DejaVuSansMono.ttf")));
+			foreach (Encoding enc in new[] { Encoding.ASCII, Encoding.BigEndianUnicode })
+				sFont = sFont.Replace(latin1.GetString(enc.GetBytes("DejaVu Sans Mono")), latin1.GetString(enc.GetBytes("Jbtest Sans Mono")));
+			string sFile = Path.Combine(FontUtils.GetSystemFontsDir(), "JbtestSansMono.ttf");
+			File.WriteAllBytes(sFile, latin1.GetBytes(sFont));
+			try
+			{
+				using (Bitmap bmp = new Bitmap(1, 1))
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					float fMono = g.MeasureString("iiii", new Font("DejaVu Sans Mono", 10)).Width;
+					Assert.True(FontUtils.InstallFont(sFile));
+					Font font = new Font("Jbtest Sans Mono", 10);
+					Assert.Equal("Jbtest Sans Mono", font.Name);
+					Assert.Equal(fMono, g.MeasureString("iiii", font).Width);
+				}
+			}
+			finally
+			{
+				File.Delete(sFile);
 			}
 		}
 	}

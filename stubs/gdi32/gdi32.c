@@ -5,7 +5,9 @@
  * the libgdiplus GpFont itself, so a DC here is that handle and the font selected into it
  * is a GpFont. Glyph indices come from the font file fontconfig matches for the font's
  * family and style (FreeType charmap), as Windows answers from the selected font.
- * Fonts added with AddFontResource become fontconfig application fonts.
+ * Fonts added with AddFontResource become fontconfig application fonts, usable at once as on Windows:
+ * libgdiplus draws text through the pango font map of its installed collection, which keeps the font
+ * list it read first, so that map is told the fonts changed.
  */
 #include <fontconfig/fontconfig.h>
 #include <fontconfig/fcfreetype.h>
@@ -25,6 +27,11 @@ extern int GdipGetFamily(void *font, void **family);
 extern int GdipGetFamilyName(void *family, uint16_t name[32], int language);
 extern int GdipGetFontStyle(void *font, int *style);
 extern int GdipDeleteFontFamily(void *family);
+extern int GdipNewInstalledFontCollection(void **collection);
+/* pango (loaded by libgdiplus) */
+extern unsigned long pango_fc_font_map_get_type(void);
+extern int g_type_check_instance_is_a(void *instance, unsigned long type);
+extern void pango_fc_font_map_config_changed(void *fontmap);
 
 static struct { void *hdc; void *font; } dcs[MAX_DC];
 static int iNextDc;
@@ -134,6 +141,20 @@ uint32_t GetGlyphIndices(void *hdc, const uint16_t *lpstr, int c, uint16_t *pgi,
 	return (uint32_t)c;
 }
 
+/* The installed collection is libgdiplus' { FcFontSet *fontset; FcConfig *config; PangoFontMap *map; }. */
+static void fonts_changed(void)
+{
+	void **coll = NULL;
+	if (face) {	/* a replaced file of the same name is read anew */
+		FT_Done_Face(face);
+		face = NULL;
+		free(faceFile);
+	}
+	if (GdipNewInstalledFontCollection((void **)&coll) == 0 && coll && coll[2]
+			&& g_type_check_instance_is_a(coll[2], pango_fc_font_map_get_type()))
+		pango_fc_font_map_config_changed(coll[2]);
+}
+
 int AddFontResource(const char *file)
 {
 	FT_Face f;
@@ -147,6 +168,8 @@ int AddFontResource(const char *file)
 	FT_Done_Face(f);
 	if (!FcConfigAppFontAddFile(NULL, (const FcChar8 *)file))
 		n = 0;
+	else
+		fonts_changed();
 	pthread_mutex_unlock(&lock);
 	return n;
 }
@@ -175,6 +198,7 @@ int RemoveFontResource(const char *file)
 		FcConfigAppFontClear(NULL);
 		for (i = 0; i < nKeep; i++)
 			FcConfigAppFontAddFile(NULL, keep[i]);
+		fonts_changed();
 	}
 	for (i = 0; i < nKeep; i++)
 		free(keep[i]);
