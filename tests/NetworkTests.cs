@@ -22,17 +22,16 @@ using calrivel.jbdict.webupdater;
 namespace calrivel.jbdict.tests
 {
 	/// <summary>
-	/// The download, update and tracker jobs against the stand-in server (stubs/VendorWebServices), started per test
-	/// on a free port with a folder of its own; the program's settings are pointed at it.
+	/// Starts the stand-in server (stubs/VendorWebServices) per test on a free port with a folder of its own, and
+	/// points the program's four service settings at it.
 	/// </summary>
-	[Collection("userprofile")]
-	public class NetworkTests : IDisposable
+	public abstract class StandInServerTests : IDisposable
 	{
-		private UserProfileFixture profile = new UserProfileFixture();
-		private string sSrvDir;
+		protected UserProfileFixture profile = new UserProfileFixture();
+		protected string sSrvDir;
 		private Process server;
 
-		public NetworkTests()
+		protected StandInServerTests()
 		{
 			sSrvDir = Path.Combine(profile.sDir, "server");
 			TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
@@ -45,18 +44,25 @@ namespace calrivel.jbdict.tests
 			server = Process.Start(psi);
 			Assert.StartsWith("VendorWebServices listening", server.StandardOutput.ReadLine());
 			ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(FileDownloader).Assembly.GetType("calrivel.jbdict.Properties.Settings").GetProperty("Default").GetValue(null);
-			foreach (string sName in new string[] { "update_CheckUpdates.CheckForUpdates", "jbdict_JBDictServices.JBDictServices" })
-			{
-				string[] a = sName.Split('.');
-				settings["JBDictionaryDesktop_service_" + a[0]] = "http://localhost:" + iPort + "/webservices/checker/CheckUpdates/" + a[1] + ".asmx";
-			}
+			string sUrl = "http://localhost:" + iPort + "/webservices/checker/CheckUpdates/";
+			settings["JBDictionaryDesktop_service_update_CheckUpdates"] = sUrl + "CheckForUpdates.asmx";
+			settings["JBDictionaryDesktop_service_jbdict_JBDictServices"] = sUrl + "JBDictServices.asmx";
+			settings["JBDictionaryDesktop_service_feedback_Feedback"] = sUrl + "Feedback.asmx";
+			settings["JBDictionaryDesktop_uploader_UploadFile"] = sUrl + "UploadFile.ashx";
 		}
 
 		public void Dispose()
 		{
 			server.Kill();
 		}
+	}
 
+	/// <summary>
+	/// The download, update and tracker jobs against the stand-in server.
+	/// </summary>
+	[Collection("userprofile")]
+	public class NetworkTests : StandInServerTests
+	{
 		private void WritePackage(string sName, string sSet, params string[] aDicts)
 		{
 			using (ZipOutputStream zos = new ZipOutputStream(File.Create(Path.Combine(sSrvDir, "dicts", sName))))

@@ -1,11 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Configuration;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -21,41 +17,12 @@ using calrivel.jbdict.uploader;
 namespace calrivel.jbdict.tests
 {
 	/// <summary>
-	/// Feedback, log, font download and dictionary upload against the stand-in server (stubs/VendorWebServices),
-	/// started per test on a free port with a folder of its own.
+	/// Feedback, log, font download and dictionary upload against the stand-in server.
 	/// </summary>
 	[Collection("userprofile")]
-	public class NetworkUserTests : IDisposable
+	public class NetworkUserTests : StandInServerTests
 	{
 		private const BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
-		private UserProfileFixture profile = new UserProfileFixture();
-		private string sSrvDir;
-		private Process server;
-
-		public NetworkUserTests()
-		{
-			sSrvDir = Path.Combine(profile.sDir, "server");
-			TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
-			tcp.Start();
-			string sUrl = "http://localhost:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/webservices/checker/CheckUpdates/";
-			tcp.Stop();
-			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + typeof(VendorWebServices.Program).Assembly.Location + "\" "
-				+ new Uri(sUrl).Port + " \"" + sSrvDir + "\"");
-			psi.UseShellExecute = false;
-			psi.RedirectStandardOutput = true;
-			server = Process.Start(psi);
-			Assert.StartsWith("VendorWebServices listening", server.StandardOutput.ReadLine());
-			ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(Globals).Assembly.GetType("calrivel.jbdict.Properties.Settings").GetProperty("Default").GetValue(null);
-			settings["JBDictionaryDesktop_service_update_CheckUpdates"] = sUrl + "CheckForUpdates.asmx";
-			settings["JBDictionaryDesktop_service_jbdict_JBDictServices"] = sUrl + "JBDictServices.asmx";
-			settings["JBDictionaryDesktop_service_feedback_Feedback"] = sUrl + "Feedback.asmx";
-			settings["JBDictionaryDesktop_uploader_UploadFile"] = sUrl + "UploadFile.ashx";
-		}
-
-		public void Dispose()
-		{
-			server.Kill();
-		}
 
 		private static T Field<T>(object o, string sName)
 		{
