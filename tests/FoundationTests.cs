@@ -1,6 +1,10 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
 
@@ -24,6 +28,34 @@ namespace calrivel.jbdict.tests
 			Directory.CreateDirectory(sDir);
 			Environment.SetEnvironmentVariable("USERPROFILE", sDir);
 			ClientSettings.LoadSettings();
+		}
+	}
+
+	/// <summary>
+	/// Drives a dialog's own handlers: each message box it opens is answered (Yes to "Are you sure?", No to
+	/// anything else, such as the offer to send an error) and its text kept.
+	/// </summary>
+	public static class Dialogs
+	{
+		public static T Find<T>(Control dlg, string sName) where T : Control
+		{
+			return (T)dlg.Controls.Find(sName, true)[0];
+		}
+
+		public static void Run(object dlg, string sHandler, List<string> messages)
+		{
+			Timer tmr = new Timer();
+			tmr.Interval = 100;
+			tmr.Tick += delegate {
+				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null) {
+					messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+					box.DialogResult = messages.Last().StartsWith("Are you sure") ? DialogResult.Yes : DialogResult.No;
+				}
+			};
+			tmr.Start();
+			dlg.GetType().GetMethod(sHandler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(dlg, new object[] { dlg, EventArgs.Empty });
+			tmr.Stop();
 		}
 	}
 

@@ -65,27 +65,9 @@ namespace calrivel.jbdict.tests
 			return prov;
 		}
 
-		private static T Find<T>(Control dlg, string sName) where T : Control
-		{
-			return (T)dlg.Controls.Find(sName, true)[0];
-		}
-
-		// Runs a handler of the dialog; each message box it opens is closed (Yes to "Are you sure?",
-		// No to the offer to send an error) and its text kept.
 		private void Run(object dlg, string sHandler)
 		{
-			Timer tmr = new Timer();
-			tmr.Interval = 100;
-			tmr.Tick += delegate {
-				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-				if (box != null) {
-					messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-					box.DialogResult = messages.Last().StartsWith("Are you sure") ? DialogResult.Yes : DialogResult.No;
-				}
-			};
-			tmr.Start();
-			dlg.GetType().GetMethod(sHandler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(dlg, new object[] { dlg, EventArgs.Empty });
-			tmr.Stop();
+			Dialogs.Run(dlg, sHandler, messages);
 		}
 
 		[Fact]
@@ -155,7 +137,7 @@ namespace calrivel.jbdict.tests
 		private static string SystemRules(string sVisual)
 		{
 			DictDataPanel pnl = new DictDataPanel(null);
-			Find<TextBox>(pnl, "txtAlphabet").Text = sVisual;
+			Dialogs.Find<TextBox>(pnl, "txtAlphabet").Text = sVisual;
 			return pnl.DictionaryAlphabet;
 		}
 
@@ -230,7 +212,7 @@ namespace calrivel.jbdict.tests
 			BinarySearcher.InitBinarySearcher("English-Bulgarian Dictionary", Path.Combine(sOther, "enbg.jbd"), null);
 			using (AdvSearchDialog dlg = new AdvSearchDialog())
 			{
-				Find<TextBox>(dlg, "txtPhrase").Text = "(n) к";
+				Dialogs.Find<TextBox>(dlg, "txtPhrase").Text = "(n) к";
 				Run(dlg, "btnOK_Click");
 				for (int i = 0; i < 100 && !dlg.ClosedWithOk; i++)
 				{
@@ -263,10 +245,10 @@ namespace calrivel.jbdict.tests
 			using (OrganizeDictsDialog dlg = new OrganizeDictsDialog())
 			{
 				Run(dlg, "OrganizeDictsDialog_Load");
-				Find<CheckedListBox>(dlg, "lstDictionaries").SetItemChecked(1, false);
+				Dialogs.Find<CheckedListBox>(dlg, "lstDictionaries").SetItemChecked(1, false);
 				Assert.False(DictSettings.IsDictionaryAllowed("other", "bgen.jbd"));
 				Assert.True(DictSettings.IsDictionaryAllowed("other", "enbg.jbd"));
-				Find<CheckedListBox>(dlg, "lstDictManagers").SetItemChecked(0, false);
+				Dialogs.Find<CheckedListBox>(dlg, "lstDictManagers").SetItemChecked(0, false);
 			}
 			Assert.False(DictSettings.IsTranslationAllowed("other", "Bulgarian-English"));
 		}
@@ -279,9 +261,9 @@ namespace calrivel.jbdict.tests
 				Run(dlg, "CreateDictsDialog_Load");
 				Run(dlg, "btnOK_Click");
 				Assert.StartsWith("Please type in a translation name", messages[0]);
-				Find<TextBox>(dlg, "txtTranName").Text = "My Set";
-				Find<TextBox>(dlg, "txtProperString").Text = "abc";
-				Find<TextBox>(dlg, "txtDictName").Text = "My Dict";
+				Dialogs.Find<TextBox>(dlg, "txtTranName").Text = "My Set";
+				Dialogs.Find<TextBox>(dlg, "txtProperString").Text = "abc";
+				Dialogs.Find<TextBox>(dlg, "txtDictName").Text = "My Dict";
 				Run(dlg, "btnOK_Click");
 				Assert.Equal(DialogResult.OK, dlg.DialogResult);
 			}
@@ -290,10 +272,10 @@ namespace calrivel.jbdict.tests
 			using (CreateDictsDialog dlg = new CreateDictsDialog(Other().GetDictSetForTranslation("My Set")))
 			{
 				Run(dlg, "CreateDictsDialog_Load");
-				Find<TextBox>(dlg, "txtTranName").Text = "Bulgarian-English";
+				Dialogs.Find<TextBox>(dlg, "txtTranName").Text = "Bulgarian-English";
 				Run(dlg, "btnOK_Click");
 				Assert.StartsWith("This translation already exists", messages[1]);
-				Find<TextBox>(dlg, "txtTranName").Text = "Renamed Set";
+				Dialogs.Find<TextBox>(dlg, "txtTranName").Text = "Renamed Set";
 				Run(dlg, "btnOK_Click");
 				Assert.Equal(DialogResult.OK, dlg.DialogResult);
 			}
@@ -310,7 +292,7 @@ namespace calrivel.jbdict.tests
 				Run(dlg, "RemoveDictsDialog_Load");
 				Run(dlg, "btnOK_Click");
 				Assert.StartsWith("Please select the dictionary set", messages[0]);
-				Find<ListBox>(dlg, "lstDictSets").SelectedIndex = 0;
+				Dialogs.Find<ListBox>(dlg, "lstDictSets").SelectedIndex = 0;
 				Run(dlg, "btnOK_Click");
 				Assert.Equal(DialogResult.OK, dlg.DialogResult);
 			}
@@ -325,12 +307,12 @@ namespace calrivel.jbdict.tests
 			Assert.False(DictSettings.IsFontSelected);
 			using (SettingsDialog dlg = new SettingsDialog())
 			{
-				Find<TextBox>(dlg, "txtDictDir").Text = " ";
+				Dialogs.Find<TextBox>(dlg, "txtDictDir").Text = " ";
 				Run(dlg, "btnOK_Click");
 				Assert.StartsWith("Please choose the dictionary folder", messages[0]);
-				Find<NumericUpDown>(dlg, "numWordList").Value = 7;
-				Find<TextBox>(dlg, "txtDictDir").Text = "/tmp/elsewhere";
-				Find<CheckBox>(dlg, "cbFontSelected").Checked = true;
+				Dialogs.Find<NumericUpDown>(dlg, "numWordList").Value = 7;
+				Dialogs.Find<TextBox>(dlg, "txtDictDir").Text = "/tmp/elsewhere";
+				Dialogs.Find<CheckBox>(dlg, "cbFontSelected").Checked = true;
 				Run(dlg, "btnOK_Click");
 				Assert.True(dlg.ClosedWithOk);
 			}

@@ -21,26 +21,9 @@ namespace calrivel.jbdict.tests
 		private UserProfileFixture profile = new UserProfileFixture();
 		private List<string> messages = new List<string>();
 
-		private static T Find<T>(Form dlg, string sName) where T : Control
-		{
-			return (T)dlg.Controls.Find(sName, true)[0];
-		}
-
-		// Runs a handler of the dialog; each message box it opens is closed and its text kept.
 		private void Run(Form dlg, string sHandler)
 		{
-			Timer tmr = new Timer();
-			tmr.Interval = 100;
-			tmr.Tick += delegate {
-				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-				if (box != null) {
-					messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-					box.Close();
-				}
-			};
-			tmr.Start();
-			dlg.GetType().GetMethod(sHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { dlg, EventArgs.Empty });
-			tmr.Stop();
+			Dialogs.Run(dlg, sHandler, messages);
 		}
 
 		private string DevicePath(params string[] aNames)
@@ -63,7 +46,7 @@ namespace calrivel.jbdict.tests
 			using (SendDictsToPdaDialog dlg = new SendDictsToPdaDialog())
 			{
 				Run(dlg, "OrganizeDictsDialog_Load");
-				Assert.Equal("Please connect the device", Find<Label>(dlg, "lblDeviceConnected").Text);
+				Assert.Equal("Please connect the device", Dialogs.Find<Label>(dlg, "lblDeviceConnected").Text);
 				Run(dlg, "btnOK_Click");
 				Assert.StartsWith("Please connect the device", messages[0]);
 				Directory.CreateDirectory(DevicePath());
@@ -84,10 +67,10 @@ namespace calrivel.jbdict.tests
 			FontFamily ffNoFile = new InstalledFontCollection().Families.First(ff => ff.IsStyleAvailable(FontStyle.Regular) && FontUtils.GetFontFileName(new Font(ff, 10)) == null);
 			using (SendFontsToPdaDialog dlg = new SendFontsToPdaDialog())
 			{
-				Find<TextBox>(dlg, "txtFontSample").Font = new Font(ffNoFile, 10);
+				Dialogs.Find<TextBox>(dlg, "txtFontSample").Font = new Font(ffNoFile, 10);
 				Run(dlg, "btnOK_Click");
 				Assert.StartsWith("The file of the font '" + ffNoFile.Name + "' is not found.", messages[0]);
-				Find<TextBox>(dlg, "txtFontSample").Font = new Font("DejaVu Sans", 10);
+				Dialogs.Find<TextBox>(dlg, "txtFontSample").Font = new Font("DejaVu Sans", 10);
 				Run(dlg, "btnOK_Click");
 				Assert.True(dlg.ClosedWithOk);
 			}
