@@ -5,6 +5,7 @@ set -eu
 cd "$(dirname "$0")"
 export USERPROFILE="${USERPROFILE:-$HOME}"
 export MONO_IOMAP=all
+export FONTCONFIG_FILE="$PWD/stubs/gdi32/fonts.conf"
 case "${LANG:-C}" in C|POSIX) export LANG=C.UTF-8 ;; esac
 export RAPI_DEVICE_DIR="${RAPI_DEVICE_DIR:-$USERPROFILE/pda-device}"
 export JB_SERVER_DIR="${JB_SERVER_DIR:-$PWD/server-data}"
