@@ -33,7 +33,8 @@ namespace calrivel.jbdict.tests
 
 	/// <summary>
 	/// Drives a dialog's own handlers: each message box it opens is answered (Yes to "Are you sure?", No to
-	/// anything else, such as the offer to send an error) and its text kept.
+	/// anything else, such as the offer to send an error) and its text kept; any other dialog it opens is handed
+	/// to onDialog on each tick, or cancelled.
 	/// </summary>
 	public static class Dialogs
 	{
@@ -42,15 +43,19 @@ namespace calrivel.jbdict.tests
 			return (T)dlg.Controls.Find(sName, true)[0];
 		}
 
-		public static void Run(object dlg, string sHandler, List<string> messages)
+		public static void Run(object dlg, string sHandler, List<string> messages, Action<Form> onDialog = null)
 		{
 			Timer tmr = new Timer();
 			tmr.Interval = 100;
 			tmr.Tick += delegate {
-				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-				if (box != null) {
+				Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (box != null && box.GetType().Name == "MessageBoxForm") {
 					messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
 					box.DialogResult = messages.Last().StartsWith("Are you sure") ? DialogResult.Yes : DialogResult.No;
+				} else if (box != null && onDialog != null) {
+					onDialog(box);
+				} else if (box != null) {
+					box.DialogResult = DialogResult.Cancel;
 				}
 			};
 			tmr.Start();

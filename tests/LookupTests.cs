@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -68,6 +69,20 @@ namespace calrivel.jbdict.tests
 		private void Run(object dlg, string sHandler)
 		{
 			Dialogs.Run(dlg, sHandler, messages);
+		}
+
+		private static object Call(object o, string sMethod, params object[] args)
+		{
+			return o.GetType().GetMethod(sMethod, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
+		}
+
+		// The main window with the Bulgarian-English set open at English-Bulgarian.
+		private MainFrame OpenBgEnFrame()
+		{
+			MakeBgEnSet();
+			MainFrame frame = new MainFrame();
+			Call(frame, "InitDictionaryUsage", Other(), "Bulgarian-English", "English-Bulgarian Dictionary");
+			return frame;
 		}
 
 		[Fact]
@@ -181,9 +196,42 @@ namespace calrivel.jbdict.tests
 			Assert.Equal(new[] { "water" }, DictionaryManager.GetCurrentWordList(2).Cast<DictWordHolder>().Select(w => w.DictWord));
 			DictionaryManager.MoveToPreviousWord(1, 2);
 			Assert.Equal("dog", DictionaryManager.GetCurrentWordData().DictWord);
+			// End, then Page Up with one word a page: the page before the last one is the word before it
 			DictionaryManager.GotoLastWord();
-			Assert.Equal("water", DictionaryManager.GetCurrentWordData().DictWord);
+			Assert.Equal(new[] { "water" }, DictionaryManager.GetCurrentWordList(1).Cast<DictWordHolder>().Select(w => w.DictWord));
+			DictionaryManager.MoveToPreviousWord(1, 1);
+			Assert.Equal("house", DictionaryManager.GetCurrentWordData().DictWord);
 			BinarySearcher.TermBinarySearcher();
+		}
+
+		[Fact]
+		public void DictSetLookupSkipsDictionaryWithoutFile()
+		{
+			MakeSet("fruit.jbxml", "name=\"Fruit\" resolveType=\"dict\"", new[] { "A|a.jbd|", "apple=1", "fig=2", "pear=3" }, new[] { "B|b.jbd|", "xigua=2" }, new[] { "C|c.jbd|", "yam=3" });
+			File.Delete(Path.Combine(sOther, "c.jbd"));
+			// a word in none of them: A and C are tried, then B is opened again
+			Task<string> lookup = Task.Run(() => {
+				MainFrame frame = new MainFrame();
+				Call(frame, "InitDictionaryUsage", Other(), "Fruit", "B");
+				Dialogs.Find<ComboBox>(frame, "cmbLookupWord").Text = "zz";
+				Call(frame, "RecreateWordList", true);
+				return BinarySearcher.DictionaryName + ": " + ((DictWordHolder)Dialogs.Find<ListBox>(frame, "lstWords").Items[0]).DictWord;
+			});
+			Assert.True(lookup.Wait(10000), "the lookup does not end");
+			Assert.Equal("B: xigua", lookup.Result);
+		}
+
+		[Fact]
+		public void TypingIsLookedUpWhenFocusComesBackWithoutEnter()
+		{
+			MainFrame frame = OpenBgEnFrame();
+			ComboBox cmb = Dialogs.Find<ComboBox>(frame, "cmbLookupWord");
+			// as under Mono after a dialog: the box gets the focus back with no Enter
+			typeof(Control).GetMethod("OnGotFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cmb, new object[] { EventArgs.Empty });
+			cmb.Text = "wa";
+			for (int i = 0; i < 2; i++)
+				Call(frame, "tmrWait_Tick", frame, EventArgs.Empty);
+			Assert.Equal("water", ((DictWordHolder)Dialogs.Find<ListBox>(frame, "lstWords").SelectedItem).DictWord);
 		}
 
 		[Fact]
@@ -222,6 +270,9 @@ namespace calrivel.jbdict.tests
 				Assert.True(dlg.ClosedWithOk);
 				Assert.Equal(new[] { "dog", "house" }, dlg.WordsFound.Cast<DictWordHolder>().Select(w => w.DictWord));
 			}
+			// the last word of the dictionary is searched too
+			Assert.True(BinarySearcher.FindWordContaining("вода", true, worker));
+			Assert.Equal("water", BinarySearcher.CurrentDictWord);
 			BinarySearcher.TermBinarySearcher();
 		}
 
@@ -297,6 +348,14 @@ namespace calrivel.jbdict.tests
 				Assert.Equal(DialogResult.OK, dlg.DialogResult);
 			}
 			Assert.Equal(new[] { "calrivelbgenresolver.dll" }, Directory.GetFiles(sOther).Select(Path.GetFileName));
+		}
+
+		[Fact]
+		public void CancelledRemoveKeepsDictionaryOpen()
+		{
+			MainFrame frame = OpenBgEnFrame();
+			Run(frame, "menuCustomizeRemoveDictSet_Click");
+			Assert.Equal("English-Bulgarian Dictionary", BinarySearcher.DictionaryName);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ using Xunit;
 using calrivel.jbdict.main;
 using calrivel.jbdict.service;
 using calrivel.jbdict.service.feedback;
+using calrivel.jbdict.settings;
 using calrivel.jbdict.tools;
 using calrivel.jbdict.uploader;
 
@@ -72,6 +74,31 @@ namespace calrivel.jbdict.tests
 			}
 			Assert.Equal("DejaVu Serif", dlg.FontName);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(sSrvDir, "fonts", "DejaVuSerif.zip")), File.ReadAllBytes(dlg.FontFile));
+		}
+
+		[Fact]
+		public void FontThatCannotBeInstalledIsNotMadeDictionaryFont()
+		{
+			WinFontRegistry.Program.Main(null);
+			using (ZipOutputStream zos = new ZipOutputStream(File.Create(Path.Combine(sSrvDir, "fonts", "Broken.zip"))))
+			{
+				zos.PutNextEntry(new ZipEntry("Broken.ttf"));
+				zos.Write(new byte[64], 0, 64);
+			}
+			string sFont = DictSettings.Font.Name;
+			List<string> messages = new List<string>();
+			try
+			{
+				Dialogs.Run(new MainFrame(), "menuOptionsDownloadFont_Click", messages, delegate (Form dlg) {
+					typeof(DownloadFontsDialog).GetMethod("btnDownload_Click", bf).Invoke(dlg, new object[] { null, EventArgs.Empty });
+				});
+			}
+			finally
+			{
+				File.Delete(Path.Combine(FontUtils.GetSystemFontsDir(), "Broken.ttf"));
+			}
+			Assert.StartsWith("Font 'Broken' successfully downloaded, but couldn't be installed!", messages.Single());
+			Assert.Equal(sFont, DictSettings.Font.Name);
 		}
 
 		[Fact]

@@ -1014,6 +1014,9 @@ namespace calrivel.jbdict.main
             this.cmbLookupWord.TextChanged += new EventHandler(cmbLookupWord_TextChanged);
             this.cmbLookupWord.Enter += new EventHandler(cmbLookupWord_Enter);
             this.cmbLookupWord.Leave += new EventHandler(cmbLookupWord_Leave);
+            // Mono raises Leave when a dialog or menu takes the focus but no Enter when it comes
+            // back; GotFocus comes then too.
+            this.cmbLookupWord.GotFocus += new EventHandler(cmbLookupWord_Enter);
             this.cmbLookupWord.KeyPress += new KeyPressEventHandler(cmbLookupWord_KeyPress);
             this.lstWords.SelectedIndexChanged += new EventHandler(lstWords_SelectedIndexChanged);
             this.lstWords.KeyDown += new KeyEventHandler(lstWords_KeyDown);
@@ -1444,10 +1447,9 @@ namespace calrivel.jbdict.main
                                         continue;
                                     }
                                     // Each try closes the previous dictionary and opens the next
-                                    // one. The loop stops at the first dictionary that holds a
-                                    // word with this prefix.
-                                    this.InitDictionaryUsage(providerSelected, sTranNameSelected, sDictXName);
-                                    bFound = BinarySearcher.FindWordStartingWith(sLookupWord);
+                                    // one; only one that opened is searched. The loop stops at the
+                                    // first dictionary that holds a word with this prefix.
+                                    bFound = this.InitDictionaryUsage(providerSelected, sTranNameSelected, sDictXName) && BinarySearcher.FindWordStartingWith(sLookupWord);
                                     if (bFound)
                                     {
                                         break;
@@ -2475,6 +2477,10 @@ namespace calrivel.jbdict.main
                 {
                     ResetDictionariesMainFrame();
                 }
+                else
+                {
+                    this.InitDictionaryUsage(providerSelected, sTranNameSelected, sDictNameSelected);
+                }
             }
             catch (Exception ex)
             {
@@ -2748,20 +2754,21 @@ namespace calrivel.jbdict.main
                     bool blInsFont = FontUtils.InstallFont(str_Files[0]);
                     if(!blInsFont)
                     {
-                        // A failed install is reported, but the font is still set as preferred
-                        // below.
+                        // A failed install is reported and the current font is kept.
                         Globals.ShowError("Font '" + dlgForm.FontName + "' successfully downloaded, but couldn't be installed!");
                     }
+                    else
+                    {
+                        // 3. Set the preferred one
+                        DictSettings.Font = new Font(dlgForm.FontName, DictSettings.Font.Size, DictSettings.Font.Style);
+                        // Saved at once, so the choice survives even if the refresh fails.
+                        ClientSettings.SaveSettings();
 
-                    // 3. Set the preferred one
-                    DictSettings.Font = new Font(dlgForm.FontName, DictSettings.Font.Size, DictSettings.Font.Style);
-                    // Saved at once, so the choice survives even if the refresh fails.
-                    ClientSettings.SaveSettings();
+                        // 4. Refresh
+                        ResetSettingsMainFrame();
 
-                    // 4. Refresh
-                    ResetSettingsMainFrame();
-
-                    Globals.ShowMessage("Font '" + dlgForm.FontName + "' successfully downloaded and installed!");
+                        Globals.ShowMessage("Font '" + dlgForm.FontName + "' successfully downloaded and installed!");
+                    }
 
                     // 5. Clean up
                     if (File.Exists(sPackageLoc))

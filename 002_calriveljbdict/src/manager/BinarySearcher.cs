@@ -415,7 +415,7 @@ namespace calrivel.jbdict.manager {
             int cmp0 = (ptrLastWord - ptrFirstWord == 0) ? 0 : (int)((ptrBeg - ptrFirstWord) * 100 / (ptrLastWord - ptrFirstWord));
             worker.ReportProgress(cmp0);
 
-            while (ptrBeg < ptrEnd) {//loop until the match is found
+            while (ptrBeg <= ptrEnd) {//loop until the match is found, the last word included
                 ReadDataInBuffer(ptrBeg, true);
                 sCompareWord = MakeCompareWord(sbWordBuf.ToString());
                 sTranCompare = MakeCompareWord(sbTranBuf.ToString());

@@ -13,6 +13,10 @@ namespace calrivel.jbdict.manager
     {
         #region static -> dictionary search utils
 
+        // True when the last word list ended at the dictionary's last word, where the cursor
+        // stays on that listed word instead of moving past it.
+        private static bool bLastWordListed = false;
+
         #region Fill dictionary word data utils
 
         /// <summary>
@@ -106,9 +110,11 @@ namespace calrivel.jbdict.manager
         public static ArrayList GetCurrentWordList(int iMaxWords)
         {
             // Reads the current word, then advances. After a full page the cursor sits on the word
-            // after the last one listed, which is where the next page starts. An iMaxWords of zero
-            // or less returns an empty list.
+            // after the last one listed, which is where the next page starts; at the dictionary's
+            // end it stays on the last word listed. An iMaxWords of zero or less returns an empty
+            // list.
             ArrayList result = new ArrayList();
+            bLastWordListed = false;
 
             // the database must be already opened because all word retreiving works upon all BinarySearcher public functions
             if (!BinarySearcher.IsSearcherInited)
@@ -120,7 +126,10 @@ namespace calrivel.jbdict.manager
                 result.Add(ind);
 
                 if (!BinarySearcher.GotoNextWord())
+                {
+                    bLastWordListed = true;
                     break;
+                }
             }
 
             return result;
@@ -176,8 +185,9 @@ namespace calrivel.jbdict.manager
 
             // Steps back over the page already shown and then one page more, stopping at the first
             // word. Example: with 20 words shown and a page size of 20, the cursor goes back 40
-            // words, to the start of the previous page.
-            for (int i = 0; i < iCurListWords + iMaxWords; i++)
+            // words, to the start of the previous page. When the list ended at the last word the
+            // cursor stands on a listed word, so it goes back one word less.
+            for (int i = bLastWordListed ? 1 : 0; i < iCurListWords + iMaxWords; i++)
             {
                 if (!BinarySearcher.GotoPrevWord())
                     break;
