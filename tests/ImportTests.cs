@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
@@ -139,6 +140,25 @@ namespace calrivel.jbdict.tests
 			Assert.Null(Lookup(sDict, "car"));
 			Assert.Equal("cart\nwagon", Lookup(sDict, "cart"));
 			Assert.Equal(3, BinarySearcher.DictWordsCount);
+
+			// an entry longer than the two length bytes hold (32767) is refused, and the import skips it
+			string sLong = new string('x', 40000);
+			BinarySearcher.InitBinarySearcher("test", sDict, null);
+			Assert.Throws<Exception>(() => DictUtils.AddWordToDictionary(BinarySearcher.DictFile, BinarySearcher.DictReader, new BinaryWriter(BinarySearcher.DictFile), "long", sLong, false));
+			BinarySearcher.TermBinarySearcher();
+			htLong = new Hashtable() { { "long", sLong }, { "zebra", "animal" } };
+			List<string> messages = new List<string>();
+			Dialogs.Run(this, "WriteLongDict", messages);
+			Assert.StartsWith("Word skipped", messages.Single());
+			Assert.Equal("animal", Lookup(sLongDict, "zebra"));
+			Assert.Equal(1, BinarySearcher.DictWordsCount);
+		}
+
+		private Hashtable htLong;
+		private string sLongDict;
+		private void WriteLongDict(object sender, EventArgs e)
+		{
+			sLongDict = WriteDict("long.jbd", htLong);
 		}
 
 		[Fact]

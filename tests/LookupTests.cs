@@ -175,8 +175,9 @@ namespace calrivel.jbdict.tests
 			MakeBgEnSet();
 			File.WriteAllText(Path.Combine(sOther, "broken.jbxml"), "<descriptor product=\"jbdict\"><provider name=\"other\"><dictset name=\"Broken\">");
 			File.WriteAllText(Path.Combine(sOther, "noname.jbxml"), "<descriptor product=\"jbdict\"><provider name=\"other\"><dictset descr=\"x\"/></provider></descriptor>");
+			File.WriteAllText(Path.Combine(sOther, "minver.jbxml"), "<descriptor product=\"jbdict\"><provider name=\"other\"><dictset name=\"MinVer\" minversion=\"two\"/></provider></descriptor>");
 			Run(this, "LoadAllSets");
-			Assert.Equal(2, messages.Count);
+			Assert.Equal(3, messages.Count);
 			Assert.Equal(new[] { "Bulgarian-English" }, loaded.Select(d => d.DictSetName));
 		}
 
@@ -270,6 +271,9 @@ namespace calrivel.jbdict.tests
 				Assert.True(dlg.ClosedWithOk);
 				Assert.Equal(new[] { "dog", "house" }, dlg.WordsFound.Cast<DictWordHolder>().Select(w => w.DictWord));
 			}
+			// the search ended without a further match; the lookup after it finds its word
+			Assert.True(BinarySearcher.FindWordStartingWith("water"));
+			Assert.Equal("water", BinarySearcher.CurrentDictWord);
 			// the last word of the dictionary is searched too
 			Assert.True(BinarySearcher.FindWordContaining("вода", true, worker));
 			Assert.Equal("water", BinarySearcher.CurrentDictWord);

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -29,6 +31,7 @@ namespace calrivel.jbdict.tests
 	{
 		protected UserProfileFixture profile = new UserProfileFixture();
 		protected string sSrvDir;
+		protected string sUrl;
 		private Process server;
 
 		protected StandInServerTests()
@@ -44,7 +47,7 @@ namespace calrivel.jbdict.tests
 			server = Process.Start(psi);
 			Assert.StartsWith("VendorWebServices listening", server.StandardOutput.ReadLine());
 			ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(FileDownloader).Assembly.GetType("calrivel.jbdict.Properties.Settings").GetProperty("Default").GetValue(null);
-			string sUrl = "http://localhost:" + iPort + "/webservices/checker/CheckUpdates/";
+			sUrl = "http://localhost:" + iPort + "/webservices/checker/CheckUpdates/";
 			settings["JBDictionaryDesktop_service_update_CheckUpdates"] = sUrl + "CheckForUpdates.asmx";
 			settings["JBDictionaryDesktop_service_jbdict_JBDictServices"] = sUrl + "JBDictServices.asmx";
 			settings["JBDictionaryDesktop_service_feedback_Feedback"] = sUrl + "Feedback.asmx";
@@ -103,6 +106,26 @@ namespace calrivel.jbdict.tests
 			Assert.Equal(File.ReadAllBytes(Path.Combine(sSrvDir, "dicts", "bgen.zip")), File.ReadAllBytes(sFile));
 			Assert.Equal(2, ImportPackageHelper.ImportPackage(sFile, null, false));
 			Assert.True(File.Exists(Path.Combine(DictSettings.DictionaryDirectory, "other", "English-Bulgarian.jbd")));
+
+			// a double-click on the other set while the download runs leaves the running one's names
+			List<string> messages = new List<string>();
+			using (DownloadDictsDialog dlg = new DownloadDictsDialog())
+			{
+				ListView lst = Dialogs.Find<ListView>(dlg, "lstDictManagers");
+				IntPtr hWnd = lst.Handle;
+				Dialogs.Run(dlg, "btnRefresh_Click", messages);
+				Dialogs.Run(dlg, "btnDownload_Click", messages);
+				lst.Items[1].Selected = true;
+				Dialogs.Run(dlg, "lstDictManagers_DoubleClick", messages);
+				BackgroundWorker worker = (BackgroundWorker)typeof(DownloadDictsDialog).GetField("worker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
+				for (int i = 0; i < 100 && worker.IsBusy; i++)
+				{
+					Application.DoEvents();
+					Thread.Sleep(50);
+				}
+				Assert.Equal("bgen|Bg-En", dlg.PackageName + "|" + dlg.TranslationName);
+				Assert.StartsWith("The setup downloader is busy with another task.", messages.Single());
+			}
 		}
 
 		[Fact]

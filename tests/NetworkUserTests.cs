@@ -124,6 +124,11 @@ namespace calrivel.jbdict.tests
 			Assert.Equal("<upload><file name=\"big.jbd\" size=\"120000\" saved=\"false\" /><file name=\"small.jbxml\" size=\"13\" saved=\"false\" /></upload>",
 				File.ReadAllText(Path.Combine(sSession, "settings.xml")));
 			Assert.True(File.Exists(Path.Combine(sSession, "closed")));
+
+			// cancelled after its first part, the upload stops without an error
+			FileUploader uploader = new FileUploader(sUrl + "UploadFile.ashx");
+			uploader.UploadProgressChanged += delegate { uploader.UploadCanceled = true; };
+			uploader.UploadFile(files[0]);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 /*
- * Stand-in for Windows' gdi32.dll under Mono: the four calls tools/FontUtils.cs makes
- * (SelectObject, GetGlyphIndices, AddFontResource, RemoveFontResource).
+ * Stand-in for Windows' gdi32.dll under Mono: the five calls tools/FontUtils.cs makes
+ * (SelectObject, DeleteObject, GetGlyphIndices, AddFontResource, RemoveFontResource).
  * Under Mono, Graphics.GetHdc() hands out a libgdiplus graphics handle and Font.ToHfont()
  * the libgdiplus GpFont itself, so a DC here is that handle and the font selected into it
  * is a GpFont. Glyph indices come from the font file fontconfig matches for the font's
@@ -58,6 +58,19 @@ void *SelectObject(void *hdc, void *obj)
 	dcs[i].font = obj;
 	pthread_mutex_unlock(&lock);
 	return prev ? prev : obj;
+}
+
+/* The GpFont that Font.ToHfont() hands out belongs to its Font, which frees it; deleting it
+ * unselects it from the DCs that hold it. */
+int DeleteObject(void *obj)
+{
+	int i;
+	pthread_mutex_lock(&lock);
+	for (i = 0; i < MAX_DC; i++)
+		if (dcs[i].font == obj)
+			dcs[i].font = NULL;
+	pthread_mutex_unlock(&lock);
+	return obj != NULL;
 }
 
 /* Opens the file fontconfig matches for the GpFont's family and style; keeps the last one. */

@@ -40,6 +40,8 @@ namespace calrivel.jbdict.main {
                 ClientSettings.SaveSettings();
 
                 if (!Globals.appQuitting) Globals.appQuitting = true;
+                // Keeps the mutex from being collected, and so released, while the program runs.
+                GC.KeepAlive(mutInstance);
             } else {
                 calrivel.jbdict.tools.WinUtils.ShowApplication("Jitterbits Dictionary");
             }

@@ -440,6 +440,10 @@ namespace calrivel.jbdict.manager {
                 //termination condition
                 if (worker.CancellationPending) break;
             }
+            // The compare word is put back to the last search position, where the next
+            // FindWordStartingWith starts from.
+            ReadDataInBuffer(ptrLastSearch, false);
+            sCompareWord = MakeCompareWord(sbWordBuf.ToString());
             return false;//found nothing
         }
 

@@ -356,7 +356,7 @@ namespace calrivel.jbdict.manager {
 			if( dictData != null ) {
 				dictData.DictionaryName = txtDictName.Text.Trim();
 				dictData.DictionaryFile = txtDictFile.Text.Trim();
-				dictData.DictionaryAlphabet = dictData.AlphaEncoded ? StringUtils.EncodeBase64( txtAlphabet.Text.Trim() ) : txtAlphabet.Text.Trim();
+				dictData.DictionaryAlphabet = this.bAlphaEncoded ? StringUtils.EncodeBase64( this.DictionaryAlphabet ) : this.DictionaryAlphabet;
 				dictData.AlphaEncoded = this.bAlphaEncoded;
 			}
 

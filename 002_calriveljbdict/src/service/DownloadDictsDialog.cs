@@ -488,6 +488,13 @@ namespace calrivel.jbdict.service
             {
                 ListViewItem item = lstDictManagers.SelectedItems[0];
 
+                // Double-click also reaches this method, and RunWorkerAsync throws if the worker
+                // is already running. Checked first, so the running download's names stay.
+                if (worker.IsBusy)
+                {
+                    throw new Exception("The setup downloader is busy with another task.");
+                }
+
                 ServiceDictSetData dictSet =
                     (ServiceDictSetData)item.Tag;
                 // Copied into fields before the worker starts, because worker_DoWork reads them on
@@ -503,16 +510,11 @@ namespace calrivel.jbdict.service
                     throw new Exception("No download link provided by server!");
                 }
 
-                // Double-click also reaches this method, and RunWorkerAsync throws if the worker
-                // is already running.
-                if (worker.IsBusy)
-                {
-                    throw new Exception("The setup downloader is busy with another task.");
-                }
-
                 btnDownload.Enabled = false;
                 pBar.Visible = true;
                 btnClose.Text = "Cancel";
+                // Set here too, so a close or another selection before the worker runs sees it.
+                bProgress = true;
                 worker.RunWorkerAsync();
             }
             catch (Exception ex)

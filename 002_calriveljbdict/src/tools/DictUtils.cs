@@ -176,7 +176,8 @@ public class DictUtils
 	    // The payload is the UTF-8 word, the '\n' separator and the UTF-8 translation. iMaxDataLen
 	    // gets this payload size, without the length prefix or the '\0'.
 	    iDataLen = StringUtils.GetBytesLengthUtf8(sWord) + StringUtils.GetBytesLengthUtf8(sTran) + 1;
-	    if (iDataLen > 65535)
+	    // The two length bytes hold at most 255 * 128 + 127 = 32767.
+	    if (iDataLen > 32767)
 	        throw new Exception("Translation buffer too long: " + iDataLen + " bytes");
 	    if (iMaxDataLen < iDataLen)
 	        iMaxDataLen = iDataLen;

@@ -15,6 +15,9 @@ namespace calrivel.jbdict.tools {
 		[DllImport("Gdi32.dll", EntryPoint="SelectObject")]
 		public static extern System.IntPtr SelectObject(System.IntPtr hdc, System.IntPtr hgdiobj);
 
+		[DllImport("Gdi32.dll", EntryPoint="DeleteObject")]
+		public static extern bool DeleteObject(System.IntPtr hObject);
+
 		[DllImport("Gdi32.dll", EntryPoint="GetGlyphIndices", CharSet=CharSet.Unicode)]
 		public static extern int GetGlyphIndices(
 			System.IntPtr hdc,
@@ -54,6 +57,7 @@ namespace calrivel.jbdict.tools {
 				// font, not the context's default.
 				int iG = GetGlyphIndices(hdc, sWord, iLen, aShortGlyphs, 0xFFFF);
 				graphics.ReleaseHdc(hdc);
+				DeleteObject(hfont);
 				for (int i=0; i<iLen; i++) {
 					if (aShortGlyphs[i]==-1) {
 						return false;

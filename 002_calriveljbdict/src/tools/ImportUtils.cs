@@ -183,8 +183,8 @@ namespace calrivel.jbdict.tools
 						// Find the maximum buffer size
 						if(iMaxBuf < iDictLength) iMaxBuf = iDictLength;
 
-						// Limit: 64 Kb
-						if(iDictLength > 65535) throw new Exception("Translation buffer too long: " + iDictLength + " bytes");
+						// Limit: 32 Kb, as the two length bytes hold at most 255 * 128 + 127 = 32767
+						if(iDictLength > 32767) throw new Exception("Translation buffer too long: " + iDictLength + " bytes");
 
 						// The length is split into 7-bit groups; for example 300 gives low 300 &
 						// 0x7f = 44 and high 300 / 128 = 2.
@@ -240,14 +240,15 @@ namespace calrivel.jbdict.tools
 					}
 					catch(System.Exception error)
 					{
-						// A failing word is skipped and the rest are still written, but the header
-						// count still includes it.
+						// A failing word is skipped and the rest are still written; the header
+						// count is set to the words written below.
 						Globals.ShowError("Word skipped. Reason: " + error.Message);
 					}
 				} //< for every word ...
 
-				// Offset 6 is just after "JB" and the word count int.
-				fsFile.Seek(6, SeekOrigin.Begin);
+				// Offset 2 holds the word count, and offset 6, just after it, the buffer size.
+				fsFile.Seek(2, SeekOrigin.Begin);
+				bwFile.Write(iCounter);
 
 				// 6. Write the real Maximum Buffer Size
 				bwFile.Write(iMaxBuf);

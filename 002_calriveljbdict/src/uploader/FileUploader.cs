@@ -98,15 +98,20 @@ namespace calrivel.jbdict.uploader
 				stream.Write(rawPostData, total, toWrite);
 				total += toWrite;
 
-				int transferred = (size > 0)? (total * 100 / size) : 0;
+				int transferred = (size > 0)? (int)((long)total * 100 / size) : 0;
 				if (UploadProgressChanged != null)
 				{
 					UploadProgressChanged(this, transferred, total, size);
 				}
 			  
-			  // Cancel is checked only after a chunk has been written, and the flag is never
-			  // cleared here, so reset UploadCanceled before reusing this uploader.
-			  if (bUploadCanceled) break;
+			  // Cancel is checked only after a chunk has been written; the unfinished request is
+			  // aborted. The flag is never cleared here, so reset UploadCanceled before reusing
+			  // this uploader.
+			  if (bUploadCanceled)
+			  {
+				request.Abort();
+				return;
+			  }
 			}
 
 		  stream.Flush();

@@ -152,9 +152,9 @@ namespace calrivel.jbdict.uploader
 
             // The stream can be closed as soon as SetParameter returns, since its data is already
             // copied into the buffer. FileMode.Open throws if the file does not exist.
-            using (Stream stream = new FileStream(file.FullName, FileMode.Open))
+            using (Stream stream = new FileStream(file.FullName, FileMode.Open, FileAccess.Read))
             {
-                this.SetParameter("file", filename, filelen, stream);
+                this.SetParameter(sName, filename, filelen, stream);
             }
         }
 
@@ -204,6 +204,8 @@ namespace calrivel.jbdict.uploader
             foreach (string key in cookies.Keys)
             {
                 val = cookies[key];
+                if (sb.Length > 0)
+                    sb.Append("; ");
                 sb.Append(key).Append("=").Append(val);
             }
             return sb.ToString();

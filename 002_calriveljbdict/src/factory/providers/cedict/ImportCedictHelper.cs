@@ -25,7 +25,7 @@ namespace calrivel.jbdict.factory.providers.cedict
         {
             Hashtable ht = new Hashtable();
             DateTime startDate = System.DateTime.Now;
-            using (FileStream fs = new FileStream(sFileName, FileMode.Open))
+            using (FileStream fs = new FileStream(sFileName, FileMode.Open, FileAccess.Read))
             {
                 StreamReader sr = new StreamReader(fs);
                 int oldPos = 0;

@@ -27,7 +27,7 @@ namespace calrivel.jbdict.factory.providers.edict
 				// open file
 				Hashtable hashtable = new Hashtable();
 				DateTime dt = DateTime.Now;
-				using (FileStream fileStream = new FileStream(sFileName, System.IO.FileMode.Open))
+				using (FileStream fileStream = new FileStream(sFileName, System.IO.FileMode.Open, FileAccess.Read))
 				{
 					// Code page 51932 is EUC-JP (20932 is Windows only); the reader decodes with this encoding.
 					Encoding encoding = Encoding.GetEncoding(51932); // EUC-JP (JIS 0208-1990 and 0212-1990)

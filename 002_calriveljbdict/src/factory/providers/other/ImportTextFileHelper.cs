@@ -16,7 +16,7 @@ namespace calrivel.jbdict.factory.providers.other
 		public static Hashtable ImportTextFile(string sFileName, BackgroundWorker worker, ImportDataHolder data)
 		{
 			Hashtable hashtable = new Hashtable();
-			using (FileStream fileStream = new FileStream(sFileName, FileMode.Open))
+			using (FileStream fileStream = new FileStream(sFileName, FileMode.Open, FileAccess.Read))
 			{
 				StreamReader reader = new StreamReader(fileStream);
 				int iLineNum = 0, iInterval = 0;

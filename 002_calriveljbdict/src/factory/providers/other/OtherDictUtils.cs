@@ -243,8 +243,17 @@ namespace calrivel.jbdict.factory.providers.other
       // becomes null and is skipped by the caller.
       if ((dictSet.DictSetMinVersion != null) && (dictSet.DictSetMinVersion.Length > 0))
       {
-        // A malformed version string throws here, outside the try block.
-        Version verMin = new Version(dictSet.DictSetMinVersion);
+        // A malformed version string is shown like the read errors above, and the set is left out.
+        Version verMin;
+        try
+        {
+          verMin = new Version(dictSet.DictSetMinVersion);
+        }
+        catch (Exception ex)
+        {
+          Globals.ShowError(ex);
+          return null;
+        }
         Version verCurrentJb = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
         if (verMin > verCurrentJb)
