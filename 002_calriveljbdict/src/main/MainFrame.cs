@@ -434,7 +434,7 @@ namespace calrivel.jbdict.main
             // menuHelpShowManuals
             // 
             this.menuHelpShowManuals.Name = "menuHelpShowManuals";
-            this.menuHelpShowManuals.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.H)));
+            this.menuHelpShowManuals.ShortcutKeys = System.Windows.Forms.Keys.F1;
             this.menuHelpShowManuals.Size = new System.Drawing.Size(222, 22);
             this.menuHelpShowManuals.Text = "&Manuals...";
             this.menuHelpShowManuals.Click += new System.EventHandler(this.menuHelpShowManuals_Click);

@@ -147,7 +147,9 @@ namespace calrivel.jbdict.manager {
 		}
 		private void CreateDictIndexDialog_FormClosing( object sender, FormClosingEventArgs e ) {
 			try {
-				if( bProgress ) {
+				// The worker is busy from its start until the completed handler, also before and
+				// after the flag is set.
+				if( bProgress || worker.IsBusy ) {
 					string message = "Do you want to stop dictionary indexing?";
 					if( Globals.ShowQuestion( message ) ) {
 						worker.CancelAsync();

@@ -728,11 +728,13 @@ namespace calrivel.jbdict.manager
 						throw new Exception("Invalid or missing dictionary file name for dictionary #" + (cnt - i));
 
 					// Each panel is checked against the existing names and file names of the
-					// provider. The panels are not compared with one another.
+					// provider and of the panels checked before it.
 					if (StringUtils.ListContainsString(dictset_dicts, pnl.DictionaryName))
 						throw new Exception("Duplicate dictionary name for dictionary #" + (cnt - i));
 					if (StringUtils.ListContainsString(dictset_dictfiles, pnl.DictionaryFileName))
 						throw new Exception("Duplicate dictionary name for dictionary #" + (cnt - i));
+					dictset_dicts.Add(pnl.DictionaryName);
+					dictset_dictfiles.Add(pnl.DictionaryFileName);
 
 
 
@@ -743,12 +745,14 @@ namespace calrivel.jbdict.manager
 			    // The descriptor is written to this path whether or not the file exists. In edit
 			    // mode the file name box is disabled, so the set's own file is rewritten.
 			    string sTranFilePath = otherProvDir + Path.DirectorySeparatorChar + sTranFile; 
-				XmlTextWriter descrw = new XmlTextWriter(sTranFilePath, System.Text.Encoding.UTF8);
-				descrw.Formatting = Formatting.Indented;
-				config.Save(descrw);
+				using (XmlTextWriter descrw = new XmlTextWriter(sTranFilePath, System.Text.Encoding.UTF8))
+				{
+					descrw.Formatting = Formatting.Indented;
+					config.Save(descrw);
 
-			    descrw.Flush();
-				descrw.Close();
+					descrw.Flush();
+					descrw.Close();
+				}
 
 				DialogResult = DialogResult.OK;
 				Close();

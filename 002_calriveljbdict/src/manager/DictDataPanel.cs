@@ -301,10 +301,11 @@ namespace calrivel.jbdict.manager {
 		private void btnAlphaWizard_Click( object sender, EventArgs e ) {
 			try {
 				string rules = txtAlphabet.Text.Trim();
-				AlphabetMgrDialog dialog = new AlphabetMgrDialog( rules, bAlphaEncoded );
-				if( dialog.ShowDialog( this ) == DialogResult.OK ) {
-					txtAlphabet.Text = dialog.AlphaRules.Trim();
-					bAlphaEncoded = dialog.AlphaEncoded;
+				using( AlphabetMgrDialog dialog = new AlphabetMgrDialog( rules, bAlphaEncoded ) ) {
+					if( dialog.ShowDialog( this ) == DialogResult.OK ) {
+						txtAlphabet.Text = dialog.AlphaRules.Trim();
+						bAlphaEncoded = dialog.AlphaEncoded;
+					}
 				}
 			}
 			catch( Exception ex ) {

@@ -99,7 +99,9 @@ namespace calrivel.jbdict.settings
 				{
 					string family = ClientSettings.GetClientSetting("generalFontFamily", DEFAULT_FONT_FAMILY);
 					int style = ClientSettings.GetClientSettingInt("generalFontStyle", (int)DEFAULT_FONT_STYLE);
-					int size = ClientSettings.GetClientSettingInt("generalFontSize", DEFAULT_FONT_SIZE);
+					float size;
+					if (!float.TryParse(ClientSettings.GetClientSetting("generalFontSize", null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out size))
+						size = DEFAULT_FONT_SIZE;
 
 					// The stored style is cast back without checking, so any integer saved under
 					// generalFontStyle becomes a FontStyle flag combination.
@@ -114,9 +116,8 @@ namespace calrivel.jbdict.settings
 			{
 				ClientSettings.SetClientSetting("generalFontFamily", value.FontFamily.Name);
 				ClientSettings.SetClientSettingInt("generalFontStyle", (int)value.Style);
-				// Size is truncated to whole points, so a 10.5 pt font is saved as 10 and comes
-				// back smaller after a restart, while the current session keeps 10.5.
-				ClientSettings.SetClientSettingInt("generalFontSize", (int)value.Size);
+				// Saved with its fraction, so a 10.5 pt font comes back as 10.5 after a restart.
+				ClientSettings.SetClientSetting("generalFontSize", value.Size.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 				// The given font is cached as is, so it must not be disposed by the caller while
 				// the derived fonts and FontTranscription, FontArabicNumber and FontPhrase still

@@ -82,6 +82,7 @@ namespace calrivel.jbdict.tools {
 			        	// The size only serves the glyph probe.
 			        	Font f=new Font(ff, 10, FontStyle.Regular);
 			        	bool bIsFontSuitable = IsFontSuitable(graphics, sWord, f);
+			        	f.Dispose();
 			        	if (bIsFontSuitable) {
 			        		return ff;
 				        }
@@ -184,13 +185,13 @@ namespace calrivel.jbdict.tools {
 			String  sFilename = null;
 			try {
 				// Reads the per-user shell folder for fonts; missing or empty values fall back to
-				// the system folder plus "Fonts", e.g. C:\Windows\System32\Fonts.
+				// the Windows fonts folder, e.g. C:\Windows\Fonts.
 				cpKey = Registry.CurrentUser.OpenSubKey(sFontsDirKey);
 				if (cpKey!=null) {
 				   	sFilename = (string)cpKey.GetValue("Fonts", null);
 				}
 				if (sFilename==null || sFilename.Length==0) {
-					sFilename = Environment.GetFolderPath(Environment.SpecialFolder.System)+Path.DirectorySeparatorChar+"Fonts";
+					sFilename = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
 				}
 			} catch (Exception eEx) {
 				throw;

@@ -155,13 +155,14 @@ namespace calrivel.jbdict.tools
 				{
 					sMessageToShow += ", Loader exceptions: \n";
 					System.Exception[] loaderExceptions = ((System.Reflection.ReflectionTypeLoadException) ex).LoaderExceptions;
-					Type[] exTypes = ((System.Reflection.ReflectionTypeLoadException) ex).Types;
 					for(int i = 0; i < loaderExceptions.Length; i++)
 					{
 						Exception ex2 = loaderExceptions[i];
-						Type exType = exTypes[i];
+						// Types holds every type of the assembly, so the failed type's name is
+						// taken from its own exception.
+						string sTypeName = (ex2 is TypeLoadException) ? ((TypeLoadException)ex2).TypeName : null;
 						sMessageToShow += "  " +
-							ex2.Message + ", Type: " + (exType != null ? exType.Name : "null") + "\n";
+							ex2.Message + ", Type: " + (sTypeName != null ? sTypeName : "null") + "\n";
 					}
 				}
 

@@ -181,6 +181,8 @@ namespace calrivel.jbdict.uploader
                 // Disabled before starting, so a second click cannot call RunWorkerAsync while the
                 // worker is busy. RunWorkerAsync throws InvalidOperationException in that case.
                 this.btnUpload.Enabled = false;
+                // Set before the worker runs, so a close right after Upload is refused too.
+                bProgress = true;
                 worker.RunWorkerAsync();
             }
             catch (Exception ex)

@@ -475,6 +475,8 @@ namespace calrivel.jbdict.factory.providers.edict
             	this.btnImport.Enabled = false;
             	this.cbAllDictionaries.Enabled = false;
 
+            	// Set before the worker runs, so a close right after Import is refused too.
+            	this.bProgress = true;
             	this.worker.RunWorkerAsync( importData );
             }
             catch ( Exception ex )
@@ -575,7 +577,7 @@ namespace calrivel.jbdict.factory.providers.edict
 			// the flag still reads true.
 			this.bProgress = false;
 
-			this.cmbImportTypes.Enabled = true;
+			this.cmbImportTypes.Enabled = !this.cbAllDictionaries.Checked;
 			this.txtImportFile.Enabled = true;
 			this.btnChooseFile.Enabled = true;
 			this.btnImport.Enabled = true;

@@ -413,6 +413,8 @@ namespace calrivel.jbdict.factory.providers.other
 				this.txtImportFile.Enabled = false;
 				this.btnChooseFile.Enabled = false;
 				this.btnImport.Enabled = false;
+				// Set before the worker runs, so a close right after Import is refused too.
+				bProgress = true;
 				this.worker.RunWorkerAsync(data);
 			}
 			catch (Exception err)
