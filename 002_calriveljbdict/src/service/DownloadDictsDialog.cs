@@ -513,7 +513,7 @@ namespace calrivel.jbdict.service
                 btnDownload.Enabled = false;
                 pBar.Visible = true;
                 btnClose.Text = "Cancel";
-                // Set here too, so a close or another selection before the worker runs sees it.
+                // Set before the worker runs, so a close or another selection sees it.
                 bProgress = true;
                 worker.RunWorkerAsync();
             }
@@ -551,7 +551,6 @@ namespace calrivel.jbdict.service
         {
             try
             {
-                bProgress = true;
                 string aDir = Globals.GetAppTempDir();
                 fileDownloader =
                     new FileDownloader(sDownloadLink, aDir);

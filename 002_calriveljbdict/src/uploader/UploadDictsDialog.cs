@@ -223,8 +223,6 @@ namespace calrivel.jbdict.uploader
 
             try
             {
-                bProgress = true;
-
                 String sUploadWebService = Properties.Settings.Default.JBDictionaryDesktop_uploader_UploadFile;
                 this.fileUploader = new FileUploader(sUploadWebService);
 

@@ -475,7 +475,9 @@ namespace calrivel.jbdict.factory.providers.edict
             	this.btnImport.Enabled = false;
             	this.cbAllDictionaries.Enabled = false;
 
-            	// Set before the worker runs, so a close right after Import is refused too.
+            	// Set before the worker runs, so a close right after Import is refused too. While
+            	// this is true, FormClosing cancels every close, including the window's close box.
+            	// Only RunWorkerCompleted clears it.
             	this.bProgress = true;
             	this.worker.RunWorkerAsync( importData );
             }
@@ -492,10 +494,6 @@ namespace calrivel.jbdict.factory.providers.edict
 		{
 			try
 			{
-				// While this is true, FormClosing cancels every close, including the window's
-				// close box. Only RunWorkerCompleted clears it.
-				this.bProgress = true;
-				
 				ImportDataHolder importData = (ImportDataHolder)e.Argument;
 				
 				ArrayList alTranslations = EdictUtils.GetEdictDictionariesList();

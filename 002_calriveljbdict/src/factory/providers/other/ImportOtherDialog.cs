@@ -413,7 +413,8 @@ namespace calrivel.jbdict.factory.providers.other
 				this.txtImportFile.Enabled = false;
 				this.btnChooseFile.Enabled = false;
 				this.btnImport.Enabled = false;
-				// Set before the worker runs, so a close right after Import is refused too.
+				// Set before the worker runs, so a close right after Import is refused too, and
+				// cleared in RunWorkerCompleted; while true, FormClosing refuses to close the dialog.
 				bProgress = true;
 				this.worker.RunWorkerAsync(data);
 			}
@@ -451,9 +452,6 @@ namespace calrivel.jbdict.factory.providers.other
 			BinaryWriter dictWriter = null;
 			try
 			{
-				// Set on the worker thread and cleared in RunWorkerCompleted; while true,
-				// FormClosing refuses to close the dialog.
-				bProgress = true;
 				ImportDataHolder data = (ImportDataHolder) e.Argument;
 
 				Hashtable hmWords = ImportTextFileHelper.ImportTextFile(data.sImportFile, worker, data);
