@@ -6,17 +6,17 @@ namespace calrivel.bgenresolver
 	{
 		public String GetDictionaryNameByWord(String sWord) {
 			if(sWord == null || sWord.Length == 0) return null;
-			char[] nArray = sWord.ToCharArray();
+			char[] charWord = sWord.ToCharArray();
 			// Only the first letter decides, since every branch below returns; digits and
 			// punctuation before it are skipped, and a word with no letters falls through to null.
-			for(int i=0; i<nArray.Length; i++) {
-				if(!Char.IsLetter(nArray[i])) continue;
+			for(int i=0; i<charWord.Length; i++) {
+				if(!Char.IsLetter(charWord[i])) continue;
 				// Cyrillic letters outside U+0410–U+044F, such as U+0401, get the
 				// English-Bulgarian dictionary.
-				if(nArray[i] >= '\u0410' && nArray[i] <= '\u042F') { // Bulgarian alphabet (capital letters)
+				if(charWord[i] >= '\u0410' && charWord[i] <= '\u042F') { // Bulgarian alphabet (capital letters)
 					return BgEnUtils.GetBgEnDictionaryName(BgEnTranslation.BULGARIAN_ENGLISH);
 				}
-				else if(nArray[i] >= '\u0430' && nArray[i] <= '\u044F') { // Bulgarian alphabet (small letters)
+				else if(charWord[i] >= '\u0430' && charWord[i] <= '\u044F') { // Bulgarian alphabet (small letters)
 					return BgEnUtils.GetBgEnDictionaryName(BgEnTranslation.BULGARIAN_ENGLISH);
 				}
 				return BgEnUtils.GetBgEnDictionaryName(BgEnTranslation.ENGLISH_BULGARIAN);
