@@ -160,350 +160,350 @@ namespace calrivel.jbdict.factory.providers.edict
             chIncr = 1;
             switch (ch1)
             {
-                case (int)0x3042:
-                case (int)0x3041:
+                case 0x3042:
+                case 0x3041:
                     return "a";
-                case (int)0x3044:
-                case (int)0x3043:
+                case 0x3044:
+                case 0x3043:
                     return "i";
-                case (int)0x3046:
-                case (int)0x3045:
+                case 0x3046:
+                case 0x3045:
                     return "u";
-                case (int)0x3048:
-                case (int)0x3047:
+                case 0x3048:
+                case 0x3047:
                     return "e";
-                case (int)0x304A:
-                case (int)0x3049:
+                case 0x304A:
+                case 0x3049:
                     return "o";
 
-                case (int)0x304B:
-                case (int)0x3095:
+                case 0x304B:
+                case 0x3095:
                     return "ka";
-                case (int)0x304D:
+                case 0x304D:
                     // Contracted syllables only combine with the small ya, yu and yo. A full-size
                     // ya after ki is a separate kana, so it is read on the next pass as "ya".
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "kya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "kyu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "kyo";
                         default:
                             return "ki";
                     }
-                case (int)0x304F:
+                case 0x304F:
                     return "ku";
-                case (int)0x3051:
-                case (int)0x3096:
+                case 0x3051:
+                case 0x3096:
                     return "ke";
-                case (int)0x3053:
+                case 0x3053:
                     return "ko";
 
-                case (int)0x3055:
+                case 0x3055:
                     return "sa";
-                case (int)0x3057:
+                case 0x3057:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "sha";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "shu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "sho";
                         default:
                             return "shi";
                     }
-                case (int)0x3059:
+                case 0x3059:
                     return "su";
-                case (int)0x305B:
+                case 0x305B:
                     return "se";
-                case (int)0x305D:
+                case 0x305D:
                     return "so";
 
-                case (int)0x305F:
+                case 0x305F:
                     return "ta";
-                case (int)0x3061:
+                case 0x3061:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "cha";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "chu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "cho";
                         default:
                             return "chi";
                     }
-                case (int)0x3064:
-                case (int)0x3063:
+                case 0x3064:
+                case 0x3063:
                     return "tsu";
-                case (int)0x3066:
+                case 0x3066:
                     return "te";
-                case (int)0x3068:
+                case 0x3068:
                     return "to";
 
-                case (int)0x306A:
+                case 0x306A:
                     return "na";
-                case (int)0x306B:
+                case 0x306B:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "nya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "nyu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "nyo";
                         default:
                             return "ni";
                     }
-                case (int)0x306C:
+                case 0x306C:
                     return "nu";
-                case (int)0x306D:
+                case 0x306D:
                     return "ne";
-                case (int)0x306E:
+                case 0x306E:
                     return "no";
 
 
-                case (int)0x306F:
+                case 0x306F:
                     return "ha";
-                case (int)0x3072:
+                case 0x3072:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "hya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "hyu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "hyo";
                         default:
                             return "hi";
                     }
-                case (int)0x3075:
+                case 0x3075:
                     return "fu";
-                case (int)0x3078:
+                case 0x3078:
                     return "he";
-                case (int)0x307B:
+                case 0x307B:
                     return "ho";
 
-                case (int)0x307E:
+                case 0x307E:
                     return "ma";
-                case (int)0x307F:
+                case 0x307F:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "mya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "myu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "myo";
                         default:
                             return "mi";
                     }
-                case (int)0x3080:
+                case 0x3080:
                     return "mu";
-                case (int)0x3081:
+                case 0x3081:
                     return "me";
-                case (int)0x3082:
+                case 0x3082:
                     return "mo";
 
                 // A small ya, yu or yo that did not follow an i-row consonant reaches this point
                 // alone and is romanized as a plain "ya", "yu" or "yo".
-                case (int)0x3084:
-                case (int)0x3083:
+                case 0x3084:
+                case 0x3083:
                     return "ya";
-                case (int)0x3086:
-                case (int)0x3085:
+                case 0x3086:
+                case 0x3085:
                     return "yu";
-                case (int)0x3088:
-                case (int)0x3087:
+                case 0x3088:
+                case 0x3087:
                     return "yo";
 
-                case (int)0x3089:
+                case 0x3089:
                     return "ra";
-                case (int)0x308A:
+                case 0x308A:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "rya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "ryu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "ryo";
                         default:
                             return "ri";
                     }
-                case (int)0x308B:
+                case 0x308B:
                     return "ru";
-                case (int)0x308C:
+                case 0x308C:
                     return "re";
-                case (int)0x308D:
+                case 0x308D:
                     return "ro";
 
-                case (int)0x308F:
-                case (int)0x308E:
+                case 0x308F:
+                case 0x308E:
                     return "wa";
-                case (int)0x3090:
+                case 0x3090:
                     return "wi";
-                case (int)0x3091:
+                case 0x3091:
                     return "we";
-                case (int)0x3092:
+                case 0x3092:
                     return "wo";
 
-                case (int)0x3093:
+                case 0x3093:
                     return "n";
 
-                case (int)0x304C:
+                case 0x304C:
                     return "ga";
-                case (int)0x304E:
+                case 0x304E:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "gya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "gyu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "gyo";
                         default:
                             return "gi";
                     }
-                case (int)0x3050:
+                case 0x3050:
                     return "gu";
-                case (int)0x3052:
+                case 0x3052:
                     return "ge";
-                case (int)0x3054:
+                case 0x3054:
                     return "go";
 
-                case (int)0x3056:
+                case 0x3056:
                     return "za";
-                case (int)0x3058:
+                case 0x3058:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "ja";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "ju";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "jo";
                         default:
                             return "ji";
                     }
-                case (int)0x305A:
+                case 0x305A:
                     return "zu";
-                case (int)0x305C:
+                case 0x305C:
                     return "ze";
-                case (int)0x305E:
+                case 0x305E:
                     return "zo";
 
-                case (int)0x3060:
+                case 0x3060:
                     return "da";
                 // The voiced chi and shi rows both romanize as "ji", "ja", "ju" and "jo". The two
                 // kana therefore cannot be told apart in the output.
-                case (int)0x3062:
+                case 0x3062:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "ja";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "ju";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "jo";
                         default:
                             return "ji";
                     }
-                case (int)0x3065:
+                case 0x3065:
                     return "zu";
-                case (int)0x3067:
+                case 0x3067:
                     return "de";
-                case (int)0x3069:
+                case 0x3069:
                     return "do";
 
-                case (int)0x3070:
+                case 0x3070:
                     return "ba";
-                case (int)0x3073:
+                case 0x3073:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "bya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "byu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "byo";
                         default:
                             return "bi";
                     }
-                case (int)0x3076:
+                case 0x3076:
                     return "bu";
-                case (int)0x3079:
+                case 0x3079:
                     return "be";
-                case (int)0x307C:
+                case 0x307C:
                     return "bo";
 
-                case (int)0x3071:
+                case 0x3071:
                     return "pa";
-                case (int)0x3074:
+                case 0x3074:
                     switch (ch2)
                     {
-                        case (int)0x3083:
+                        case 0x3083:
                             ++chIncr;
                             return "pya";
-                        case (int)0x3085:
+                        case 0x3085:
                             ++chIncr;
                             return "pyu";
-                        case (int)0x3087:
+                        case 0x3087:
                             ++chIncr;
                             return "pyo";
                         default:
                             return "pi";
                     }
-                case (int)0x3077:
+                case 0x3077:
                     return "pu";
-                case (int)0x307A:
+                case 0x307A:
                     return "pe";
-                case (int)0x307D:
+                case 0x307D:
                     return "po";
 
 
                 // リピート記号
-                case (int)0x309D:
+                case 0x309D:
                     // Both iteration marks, plain and voiced, emit the same apostrophe. The
                     // preceding syllable is not repeated.
                     return "'";
-                case (int)0x309E:
+                case 0x309E:
                     return "'";
 
                 // An unhandled code inside the hiragana block is logged and skipped. chIncr stays
@@ -525,351 +525,351 @@ namespace calrivel.jbdict.factory.providers.edict
             switch (ch1)
             {
 
-                case (int)0x30A2:
-                case (int)0x30A1:
+                case 0x30A2:
+                case 0x30A1:
                     return "a";
-                case (int)0x30A4:
-                case (int)0x30A3:
+                case 0x30A4:
+                case 0x30A3:
                     return "i";
-                case (int)0x30A6:
-                case (int)0x30A5:
+                case 0x30A6:
+                case 0x30A5:
                     return "u";
-                case (int)0x30A8:
-                case (int)0x30A7:
+                case 0x30A8:
+                case 0x30A7:
                     return "e";
-                case (int)0x30AA:
-                case (int)0x30A9:
+                case 0x30AA:
+                case 0x30A9:
                     return "o";
 
-                case (int)0x30AB:
-                case (int)0x30F5:
+                case 0x30AB:
+                case 0x30F5:
                     return "ka";
-                case (int)0x30AD:
+                case 0x30AD:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "kya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "kyu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "kyo";
                         default:
                             return "ki";
                     }
-                case (int)0x30AF:
+                case 0x30AF:
                     return "ku";
-                case (int)0x30B1:
-                case (int)0x30F6:
+                case 0x30B1:
+                case 0x30F6:
                     return "ke";
-                case (int)0x30B3:
+                case 0x30B3:
                     return "ko";
 
-                case (int)0x30B5:
+                case 0x30B5:
                     return "sa";
-                case (int)0x30B7:
+                case 0x30B7:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "sha";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "shu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "sho";
                         default:
                             return "shi";
                     }
-                case (int)0x30B9:
+                case 0x30B9:
                     return "su";
-                case (int)0x30BB:
+                case 0x30BB:
                     return "se";
-                case (int)0x30BD:
+                case 0x30BD:
                     return "so";
 
-                case (int)0x30BF:
+                case 0x30BF:
                     return "ta";
-                case (int)0x30C1:
+                case 0x30C1:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "cha";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "chu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "cho";
                         default:
                             return "chi";
                     }
-                case (int)0x30C4:
-                case (int)0x30C3:
+                case 0x30C4:
+                case 0x30C3:
                     return "tsu";
-                case (int)0x30C6:
+                case 0x30C6:
                     return "te";
-                case (int)0x30C8:
+                case 0x30C8:
                     return "to";
 
-                case (int)0x30CA:
+                case 0x30CA:
                     return "na";
-                case (int)0x30CB:
+                case 0x30CB:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "nya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "nyu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "nyo";
                         default:
                             return "ni";
                     }
-                case (int)0x30CC:
+                case 0x30CC:
                     return "nu";
-                case (int)0x30CD:
+                case 0x30CD:
                     return "ne";
-                case (int)0x30CE:
+                case 0x30CE:
                     return "no";
 
-                case (int)0x30CF:
+                case 0x30CF:
                     return "ha";
-                case (int)0x30D2:
+                case 0x30D2:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "hya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "hyu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "hyo";
                         default:
                             return "hi";
                     }
-                case (int)0x30D5:
+                case 0x30D5:
                     return "fu";
-                case (int)0x30D8:
+                case 0x30D8:
                     return "he";
-                case (int)0x30DB:
+                case 0x30DB:
                     return "ho";
 
-                case (int)0x30DE:
+                case 0x30DE:
                     return "ma";
-                case (int)0x30DF:
+                case 0x30DF:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "mya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "myu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "myo";
                         default:
                             return "mi";
                     }
-                case (int)0x30E0:
+                case 0x30E0:
                     return "mu";
-                case (int)0x30E1:
+                case 0x30E1:
                     return "me";
-                case (int)0x30E2:
+                case 0x30E2:
                     return "mo";
 
-                case (int)0x30E4:
-                case (int)0x30E3:
+                case 0x30E4:
+                case 0x30E3:
                     return "ya";
-                case (int)0x30E6:
-                case (int)0x30E5:
+                case 0x30E6:
+                case 0x30E5:
                     return "yu";
-                case (int)0x30E8:
-                case (int)0x30E7:
+                case 0x30E8:
+                case 0x30E7:
                     return "yo";
 
-                case (int)0x30E9:
+                case 0x30E9:
                     return "ra";
-                case (int)0x30EA:
+                case 0x30EA:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "rya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "ryu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "ryo";
                         default:
                             return "ri";
                     }
-                case (int)0x30EB:
+                case 0x30EB:
                     return "ru";
-                case (int)0x30EC:
+                case 0x30EC:
                     return "re";
-                case (int)0x30ED:
+                case 0x30ED:
                     return "ro";
 
-                case (int)0x30EF:
-                case (int)0x30EE:
+                case 0x30EF:
+                case 0x30EE:
                     return "wa";
-                case (int)0x30F0:
+                case 0x30F0:
                     return "wi";
-                case (int)0x30F1:
+                case 0x30F1:
                     return "we";
-                case (int)0x30F2:
+                case 0x30F2:
                     return "wo";
 
-                case (int)0x30F3:
+                case 0x30F3:
                     return "n";
 
 
-                case (int)0x30AC:
+                case 0x30AC:
                     return "ga";
-                case (int)0x30AE:
+                case 0x30AE:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "gya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "gyu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "gyo";
                         default:
                             return "gi";
                     }
-                case (int)0x30B0:
+                case 0x30B0:
                     return "gu";
-                case (int)0x30B2:
+                case 0x30B2:
                     return "ge";
-                case (int)0x30B4:
+                case 0x30B4:
                     return "go";
 
-                case (int)0x30B6:
+                case 0x30B6:
                     return "za";
-                case (int)0x30B8:
+                case 0x30B8:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "ja";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "ju";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "jo";
                         default:
                             return "ji";
                     }
-                case (int)0x30BA:
+                case 0x30BA:
                     return "zu";
-                case (int)0x30BC:
+                case 0x30BC:
                     return "ze";
-                case (int)0x30BE:
+                case 0x30BE:
                     return "zo";
 
-                case (int)0x30C0:
+                case 0x30C0:
                     return "da";
-                case (int)0x30C2:
+                case 0x30C2:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "ja";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "ju";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "jo";
                         default:
                             return "ji";
                     }
-                case (int)0x30C5:
+                case 0x30C5:
                     return "zu";
-                case (int)0x30C7:
+                case 0x30C7:
                     return "de";
-                case (int)0x30C9:
+                case 0x30C9:
                     return "do";
 
 
-                case (int)0x30D0:
+                case 0x30D0:
                     return "ba";
-                case (int)0x30D3:
+                case 0x30D3:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "bya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "byu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "byo";
                         default:
                             return "bi";
                     }
-                case (int)0x30D6:
+                case 0x30D6:
                     return "bu";
-                case (int)0x30D9:
+                case 0x30D9:
                     return "be";
-                case (int)0x30DC:
+                case 0x30DC:
                     return "bo";
 
-                case (int)0x30D1:
+                case 0x30D1:
                     return "pa";
-                case (int)0x30D4:
+                case 0x30D4:
                     switch (ch2)
                     {
-                        case (int)0x30E3:
+                        case 0x30E3:
                             ++chIncr;
                             return "pya";
-                        case (int)0x30E5:
+                        case 0x30E5:
                             ++chIncr;
                             return "pyu";
-                        case (int)0x30E7:
+                        case 0x30E7:
                             ++chIncr;
                             return "pyo";
                         default:
                             return "pi";
                     }
-                case (int)0x30D7:
+                case 0x30D7:
                     return "pu";
-                case (int)0x30DA:
+                case 0x30DA:
                     return "pe";
-                case (int)0x30DD:
+                case 0x30DD:
                     return "po";
 
 
                 // 中ぐろ
-                case (int)0x30FB:
+                case 0x30FB:
                     return ".";
 
                 // 長音符
-                case (int)0x30FC:
+                case 0x30FC:
                     return "-";
 
                 // リピート記号
-                case (int)0x30FD:
+                case 0x30FD:
                     return "'";
-                case (int)0x30FE:
+                case 0x30FE:
                     return "'";
 
                 // An unknown katakana code is logged and dropped, with chIncr set to 1.
