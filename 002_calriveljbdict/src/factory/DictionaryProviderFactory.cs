@@ -236,8 +236,8 @@ namespace calrivel.jbdict.factory {
             }
          }
          if(found != null) {
-            int num = found.GetNumberOfCurrentTranslations();
-            if (num > 1) {
+            int iTranslationCount = found.GetNumberOfCurrentTranslations();
+            if (iTranslationCount > 1) {
                found = null;
             }
          }
@@ -473,9 +473,9 @@ namespace calrivel.jbdict.factory {
             alFiles.Add(sDictFile);
          }
          // Extra translation files can be null or empty, and both cases are skipped.
-         IList translations = provider.GetTranslationFiles(sTranName);
-         if (translations != null && translations.Count > 0) {
-            foreach (string sFile in translations) {
+         IList translationFiles = provider.GetTranslationFiles(sTranName);
+         if (translationFiles != null && translationFiles.Count > 0) {
+            foreach (string sFile in translationFiles) {
                alFiles.Add(sFile);
             }
          }

@@ -41,12 +41,12 @@ namespace calrivel.jbdict.factory.providers
 			// use.
 			dictSets = OtherDictUtils.LoadAllDictSetDescriptors();
 
-			IList win = new ArrayList();
+			IList translations = new ArrayList();
 			foreach(OtherDictSetData dictSet in dictSets)
 			{
-				win.Add(dictSet.DictSetName);
+				translations.Add(dictSet.DictSetName);
 			}
-			return win;
+			return translations;
 		}
 
 		public IList GetTranslationFiles(String sTranslation)
@@ -67,17 +67,17 @@ namespace calrivel.jbdict.factory.providers
 
 		public IList GetDictionariesList(String sTranslation)
 		{
-			IList win = new ArrayList();
+			IList dictNames = new ArrayList();
 
 			OtherDictSetData dictSet = OtherDictUtils.GetDictSet(dictSets, sTranslation);
-			if(dictSet == null) return win;
+			if(dictSet == null) return dictNames;
 
 			foreach(OtherDictData dict in dictSet.DictSetDicts)
 			{
-				win.Add(dict.DictionaryName);
+				dictNames.Add(dict.DictionaryName);
 			}
 
-			return win;
+			return dictNames;
 		}
 
 		public String GetDictionaryFile(String sTranslation, String sDictionaryName)
@@ -220,8 +220,7 @@ namespace calrivel.jbdict.factory.providers
 
 		public OtherDictSetData GetDictSetForTranslation(String sTranslation)
 		{
-			OtherDictSetData dictSet = OtherDictUtils.GetDictSet(dictSets, sTranslation);
-			return dictSet;
+			return OtherDictUtils.GetDictSet(dictSets, sTranslation);
 		}
 
 		public override String ToString()

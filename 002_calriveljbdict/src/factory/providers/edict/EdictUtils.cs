@@ -21,16 +21,16 @@ namespace calrivel.jbdict.factory.providers.edict
 		/// Reverse of GetEdictDictionaryName: the comparison is exact and case-sensitive, and an
 		/// unknown name throws.
 		/// </summary>
-		public static EdictTranslation GetEdictTranslation(string sCedictTranslationName)
+		public static EdictTranslation GetEdictTranslation(string sEdictTranslationName)
 		{
 			foreach (object o in Enum.GetValues(typeof(EdictTranslation)))
 			{
-				if (GetEdictDictionaryName((EdictTranslation)o).Equals(sCedictTranslationName))
+				if (GetEdictDictionaryName((EdictTranslation)o).Equals(sEdictTranslationName))
 				{
 					return (EdictTranslation) o;
 				}
 			}
-			throw new Exception("Invalid EDICT translation name: " + sCedictTranslationName);
+			throw new Exception("Invalid EDICT translation name: " + sEdictTranslationName);
 		}
 
 		/// <summary>

@@ -269,8 +269,8 @@ namespace calrivel.jbdict.factory.providers.edict
             InitializeComponent();
 
             this.Icon = ResUtils.GetApplicationIcon();
-        	this.Load += new EventHandler( ImportCedictDialog_Load );
-        	this.FormClosing += new FormClosingEventHandler( ImportCedictDialog_FormClosing );
+        	this.Load += new EventHandler( ImportEdictDialog_Load );
+        	this.FormClosing += new FormClosingEventHandler( ImportEdictDialog_FormClosing );
 			this.worker.DoWork += new DoWorkEventHandler( worker_DoWork );
 			this.worker.ProgressChanged += new ProgressChangedEventHandler( worker_ProgressChanged );
 			this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler( worker_RunWorkerCompleted );
@@ -281,7 +281,7 @@ namespace calrivel.jbdict.factory.providers.edict
         /// <summary>
         /// Initialize dialog
         /// </summary>
-        private void ImportCedictDialog_Load( object sender, EventArgs e )
+        private void ImportEdictDialog_Load( object sender, EventArgs e )
         {
             try
             {
@@ -316,7 +316,7 @@ namespace calrivel.jbdict.factory.providers.edict
         /// <summary>
         /// Dialog closing
         /// </summary>
-        private void ImportCedictDialog_FormClosing( object sender, FormClosingEventArgs e )
+        private void ImportEdictDialog_FormClosing( object sender, FormClosingEventArgs e )
         {
         	// if a progress is in service bypass the closing
         	if ( bProgress )

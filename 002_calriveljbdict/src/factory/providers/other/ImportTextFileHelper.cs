@@ -19,7 +19,7 @@ namespace calrivel.jbdict.factory.providers.other
 			using (FileStream fileStream = new FileStream(sFileName, FileMode.Open, FileAccess.Read))
 			{
 				StreamReader reader = new StreamReader(fileStream);
-				int iLineNum = 0, iInterval = 0;
+				int iLineNum = 0, iOldPercent = 0;
 				string sLine;
 				while ((sLine = reader.ReadLine()) != null && !worker.CancellationPending)
 				{
@@ -31,24 +31,24 @@ namespace calrivel.jbdict.factory.providers.other
 					// A bad line is reported and skipped, the rest is still read.
 					try
 					{
-						int n1 = sLine.IndexOf('/');
-						if (n1 < 0)
+						int iSlash = sLine.IndexOf('/');
+						if (iSlash < 0)
 							throw new Exception("Missing / separator");
-						string sWord = sLine.Substring(0, n1);
+						string sWord = sLine.Substring(0, iSlash);
 						string sTranscription = String.Empty;
-						int n2 = sWord.IndexOf('[');
-						int n3 = sWord.IndexOf(']');
-						if (n2 >= 0 && n3 > n2)
+						int iBracketOne = sWord.IndexOf('[');
+						int iBracketTwo = sWord.IndexOf(']');
+						if (iBracketOne >= 0 && iBracketTwo > iBracketOne)
 						{
-							sTranscription = sWord.Substring(n2 + 1, n3 - n2 - 1).Trim();
-							sWord = sWord.Substring(0, n2);
+							sTranscription = sWord.Substring(iBracketOne + 1, iBracketTwo - iBracketOne - 1).Trim();
+							sWord = sWord.Substring(0, iBracketOne);
 						}
 						sWord = sWord.Trim();
 						if (sWord.Length == 0)
 							throw new Exception("Missing word");
 
 						string sTrans = String.Empty;
-						foreach (string s in sLine.Substring(n1 + 1).Split('/'))
+						foreach (string s in sLine.Substring(iSlash + 1).Split('/'))
 						{
 							if (s.Trim().Length > 0)
 								sTrans += "\n" + s.Trim();
@@ -66,11 +66,11 @@ namespace calrivel.jbdict.factory.providers.other
 						Globals.ShowError("Error importing line " + iLineNum, e);
 					}
 
-					int nNew = (int)(fileStream.Position * 100 / fileStream.Length);
-					if (iInterval != nNew)
+					int iNewPercent = (int)(fileStream.Position * 100 / fileStream.Length);
+					if (iOldPercent != iNewPercent)
 					{
-						iInterval = nNew;
-						worker.ReportProgress(iInterval);
+						iOldPercent = iNewPercent;
+						worker.ReportProgress(iOldPercent);
 					}
 				}
 			}

@@ -60,7 +60,7 @@ namespace calrivel.jbdict.factory.providers.other
       XmlTextReader xmlReader = null;
 
       // holders of discriptor, producer, provider, resolve... things like that
-      string sDescriptor = string.Empty, sProduct = string.Empty, sProvider = string.Empty, sProperString = string.Empty;
+      string sDescriptor = string.Empty, sProduct = string.Empty, sProvider = string.Empty, sAlphabet = string.Empty;
 
       // container object
       OtherDictSetData dictSet = new OtherDictSetData();
@@ -191,16 +191,16 @@ namespace calrivel.jbdict.factory.providers.other
                         // document order.
                         if (currentDict.AlphaEncoded == true)
                         {
-                          sProperString = StringUtils.DecodeBase64(currentDict.DictionaryAlphabet);
+                          sAlphabet = StringUtils.DecodeBase64(currentDict.DictionaryAlphabet);
                         }
                         else
                         {
-                          sProperString = currentDict.DictionaryAlphabet;
+                          sAlphabet = currentDict.DictionaryAlphabet;
                         }
 
                         // A bad rule throws here and is caught below, so the dictionary is left
                         // out of the set and reading stops.
-                        currentDict.AlphaRules = OtherDictUtils.ParseAlphabetRules(sProperString);
+                        currentDict.AlphaRules = OtherDictUtils.ParseAlphabetRules(sAlphabet);
                         break;
                     }
                   }
@@ -497,7 +497,7 @@ namespace calrivel.jbdict.factory.providers.other
       // The word passes if any one of its characters satisfies the rules, not all of them.
       foreach (char ch in sWord.ToCharArray())
       {
-        if (CheckCharForAlphaRules((char)ch, alphaRules) == true)
+        if (CheckCharForAlphaRules(ch, alphaRules) == true)
           return true;
       }
 
