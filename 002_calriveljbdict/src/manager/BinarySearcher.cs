@@ -242,7 +242,7 @@ namespace calrivel.jbdict.manager {
             sbTranBuf.Remove(0, sbTranBuf.Length);
 
             //determine the dictionary data bounds within dictionary file
-            ptrFirstWord = 16 + dictFileSkipBytesBeg; ptrLastWord = ptrFirstWord;
+            ptrFirstWord = Constants.DICT_HEADER_LEN + dictFileSkipBytesBeg; ptrLastWord = ptrFirstWord;
             // Below 21 bytes there is no room for a record, so the last word is left equal to the
             // first.
             if (dictFile.Length >= 21) {
@@ -412,8 +412,8 @@ namespace calrivel.jbdict.manager {
             // Progress is the share of the byte range passed, from 0 to 100. For example, with a
             // first word at 20, a last at 1020 and a current position of 520, it reports 50. An
             // empty range reports 0 to avoid dividing by zero.
-            int cmp0 = (ptrLastWord - ptrFirstWord == 0) ? 0 : (int)((ptrBeg - ptrFirstWord) * 100 / (ptrLastWord - ptrFirstWord));
-            worker.ReportProgress(cmp0);
+            int iProgress = (ptrLastWord - ptrFirstWord == 0) ? 0 : (int)((ptrBeg - ptrFirstWord) * 100 / (ptrLastWord - ptrFirstWord));
+            worker.ReportProgress(iProgress);
 
             while (ptrBeg <= ptrEnd) {//loop until the match is found, the last word included
                 ReadDataInBuffer(ptrBeg, true);
@@ -432,10 +432,10 @@ namespace calrivel.jbdict.manager {
                 ptrBeg = ReadDataInBuffer(ptrBeg, false);
 
                 //progress reporting
-                int cmp1 = (ptrLastWord - ptrFirstWord == 0) ? 0 : (int)((ptrBeg - ptrFirstWord) * 100 / (ptrLastWord - ptrFirstWord));
-                if (cmp0 != cmp1) {
-                    cmp0 = cmp1;
-                    worker.ReportProgress(cmp0);
+                int iNewProgress = (ptrLastWord - ptrFirstWord == 0) ? 0 : (int)((ptrBeg - ptrFirstWord) * 100 / (ptrLastWord - ptrFirstWord));
+                if (iProgress != iNewProgress) {
+                    iProgress = iNewProgress;
+                    worker.ReportProgress(iProgress);
                 }
                 //termination condition
                 if (worker.CancellationPending) break;
@@ -514,8 +514,7 @@ namespace calrivel.jbdict.manager {
                 bLow &= 0x7F;
                 bHigh = dictReader.ReadByte();
             }
-            int iDataLen = bHigh * 128 + bLow;
-            return iDataLen;
+            return bHigh * 128 + bLow;
         }
 
         /// <summary>
@@ -666,20 +665,20 @@ namespace calrivel.jbdict.manager {
 
             GotoFirstWord(false);
 
-            int cmp0 = 0;
-            worker.ReportProgress(cmp0);
+            int iProgress = 0;
+            worker.ReportProgress(iProgress);
             // The first word is always added, even if cancellation is already pending.
             do {
-                DictWordHolder iwi = new DictWordHolder();
-                iwi.FilePointer = CurrentWordPointer;
-                iwi.DictWord = CurrentDictWord;
-                lstWords.Add(iwi);
+                DictWordHolder diw = new DictWordHolder();
+                diw.FilePointer = CurrentWordPointer;
+                diw.DictWord = CurrentDictWord;
+                lstWords.Add(diw);
 
                 //report progress
-                int cmp1 = (ptrLastWord - ptrFirstWord == 0) ? 0 : (int)((ptrCurrentWord - ptrFirstWord) * 100 / (ptrLastWord - ptrFirstWord));
-                if (cmp0 != cmp1) {
-                    cmp0 = cmp1;
-                    worker.ReportProgress(cmp0);
+                int iNewProgress = (ptrLastWord - ptrFirstWord == 0) ? 0 : (int)((ptrCurrentWord - ptrFirstWord) * 100 / (ptrLastWord - ptrFirstWord));
+                if (iProgress != iNewProgress) {
+                    iProgress = iNewProgress;
+                    worker.ReportProgress(iProgress);
                 }
             } while (!worker.CancellationPending && GotoNextWord(false));
 
@@ -696,7 +695,7 @@ namespace calrivel.jbdict.manager {
         /// <param name="worker">Background worker used to report various logic progress</param>
         public static void SaveDictIndexFile(string sIdxFilePath, List<DictWordHolder> alWords, BackgroundWorker worker) {
             FileStream stm = null;
-            int cmp0 = 0, idx = 0;
+            int iProgress = 0, idx = 0;
             try {
                 stm = new FileStream(sIdxFilePath, FileMode.Create);
                 BinaryWriter writer = new BinaryWriter(stm);
@@ -723,10 +722,10 @@ namespace calrivel.jbdict.manager {
 
                     ++idx;
                     //report progress
-                    int cmp1 = idx * 100 / alWords.Count;
-                    if (cmp0 != cmp1) {
-                        cmp0 = cmp1;
-                        worker.ReportProgress(cmp0);
+                    int iNewProgress = idx * 100 / alWords.Count;
+                    if (iProgress != iNewProgress) {
+                        iProgress = iNewProgress;
+                        worker.ReportProgress(iProgress);
                     }
                     //termination condition
                     if (worker.CancellationPending) break;
@@ -762,7 +761,7 @@ namespace calrivel.jbdict.manager {
             try {
                 BinaryReader reader = new BinaryReader(stm);
 
-                if (stm.Length < 16)
+                if (stm.Length < Constants.IDX_HEADER_LEN)
                     throw new Exception("Invalid index file length: " + sIdxFilePath);
 
                 stm.Seek(0, SeekOrigin.Begin);
@@ -781,7 +780,7 @@ namespace calrivel.jbdict.manager {
                 ushort iSkipBytesBeg = (ushort)reader.ReadInt16();
                 ushort iSkipBytesEnd = (ushort)reader.ReadInt16();
 
-                long ptrFirst = (long)(16 + iSkipBytesBeg);
+                long ptrFirst = (long)(Constants.IDX_HEADER_LEN + iSkipBytesBeg);
                 // Records are read until the end skip bytes; a truncated record throws from the
                 // reader.
                 long ptrLast = stm.Length - iSkipBytesEnd;

@@ -226,8 +226,8 @@ namespace calrivel.jbdict.manager {
 
 					// The stored alphabet may be Base64. It is decoded before conversion to the
 					// visual form shown in the read-only box.
-					string tmp = dictData.AlphaEncoded ? StringUtils.DecodeBase64( dictData.DictionaryAlphabet ) : dictData.DictionaryAlphabet;
-					txtAlphabet.Text = AlphabetUtils.GetVisualAlphaRules( tmp );
+					string rules = dictData.AlphaEncoded ? StringUtils.DecodeBase64( dictData.DictionaryAlphabet ) : dictData.DictionaryAlphabet;
+					txtAlphabet.Text = AlphabetUtils.GetVisualAlphaRules( rules );
 					bAlphaEncoded = dictData.AlphaEncoded;
 
 					txtDictFile.Enabled = false; // Cannot change subject dictionary file name!
