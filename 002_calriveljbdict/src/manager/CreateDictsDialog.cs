@@ -422,7 +422,7 @@ namespace calrivel.jbdict.manager
                     "Lookup the word by using a custom resolver"
                 };
 
-                List<ComboData> comboData = ComboUtils.CetComboData(valueKeys, choiceKeys);
+                List<ComboData> comboData = ComboUtils.GetComboData(valueKeys, choiceKeys);
                 cmbResType.DataSource = comboData;
                 cmbResType.ValueMember = "Value";
                 cmbResType.DisplayMember = "Choice";

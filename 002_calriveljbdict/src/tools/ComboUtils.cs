@@ -14,7 +14,7 @@ namespace calrivel.jbdict.tools
 		/// <param name="asValue"></param>
 		/// <param name="asChoice"></param>
 		/// <returns></returns>
-		public static List<ComboData> CetComboData( string[] asValue, string[] asChoice )
+		public static List<ComboData> GetComboData( string[] asValue, string[] asChoice )
 		{
 			// Only null arrays are rejected here; empty arrays produce an empty list.
 			if( asValue == null || asChoice == null )
