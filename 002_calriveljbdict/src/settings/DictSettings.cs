@@ -236,9 +236,7 @@ namespace calrivel.jbdict.settings
 				string moduleDir = Globals.GetAppExecDir();
 
 				// For example, an executable directory of C:\App gives C:\App\dicts.
-				string dictDir = moduleDir + System.IO.Path.DirectorySeparatorChar + "dicts";
-
-				return dictDir;
+				return moduleDir + System.IO.Path.DirectorySeparatorChar + "dicts";
 			}
 		}
 
@@ -250,10 +248,8 @@ namespace calrivel.jbdict.settings
 		{
 			get
 			{
-				string dictDir = DefaultDictionaryDirectory;
-
 				// The default directory is used only when no dictionaryDirectory has been saved.
-				return ClientSettings.GetClientSetting("dictionaryDirectory", dictDir);
+				return ClientSettings.GetClientSetting("dictionaryDirectory", DefaultDictionaryDirectory);
 			}
 
 			set

@@ -349,8 +349,7 @@ public class DictUtils
 	    return false;
 	String sWord = word.DictWord;
 	String sTran = GetTransAsString(word);
-	bool ret = AddWordToDictionary(dictFile, fReader, fWriter, sWord, sTran, word.ToDelete);
-	return ret;
+	return AddWordToDictionary(dictFile, fReader, fWriter, sWord, sTran, word.ToDelete);
     }
 
 }

@@ -112,8 +112,7 @@ namespace calrivel.jbdict.tools {
 				}
 				// The replacement keeps the size but not the style, since this constructor uses
 				// the regular style.
-				Font newFont = new Font(newFontFamily, font.Size);
-				return newFont;
+				return new Font(newFontFamily, font.Size);
 			} catch (Exception eEx) {
 				throw;
 			} finally {
@@ -234,8 +233,7 @@ namespace calrivel.jbdict.tools {
 						}
 						filename = sNewName;
 					}
-					bool bSucc = (FontUtils.AddFontResource(filename)!=0);
-					return (bSucc);
+					return (FontUtils.AddFontResource(filename)!=0);
 				}
 			} catch(Exception dioex) {
 				String sMsg = 

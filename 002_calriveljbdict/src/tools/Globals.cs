@@ -133,7 +133,7 @@ namespace calrivel.jbdict.tools
 			string sMessageToShow = sMessage != null ? sMessage : string.Empty;
 			// Keeps the outermost exception, because ex is walked down the inner chain below and
 			// ends as null.
-			Exception ex1 = ex;
+			Exception exOuter = ex;
 			if (ex != null)
 			{
 				logger.Error(sMessageToShow, ex);
@@ -157,12 +157,12 @@ namespace calrivel.jbdict.tools
 					System.Exception[] loaderExceptions = ((System.Reflection.ReflectionTypeLoadException) ex).LoaderExceptions;
 					for(int i = 0; i < loaderExceptions.Length; i++)
 					{
-						Exception ex2 = loaderExceptions[i];
+						Exception exLoader = loaderExceptions[i];
 						// Types holds every type of the assembly, so the failed type's name is
 						// taken from its own exception.
-						string sTypeName = (ex2 is TypeLoadException) ? ((TypeLoadException)ex2).TypeName : null;
+						string sTypeName = (exLoader is TypeLoadException) ? ((TypeLoadException)exLoader).TypeName : null;
 						sMessageToShow += "  " +
-							ex2.Message + ", Type: " + (sTypeName != null ? sTypeName : "null") + "\n";
+							exLoader.Message + ", Type: " + (sTypeName != null ? sTypeName : "null") + "\n";
 					}
 				}
 
@@ -196,7 +196,7 @@ namespace calrivel.jbdict.tools
 			{
 				iErrorCount = 0;
 				string sUserName = string.Empty;
-				SendFeedbackDialog dlgFeedback = new SendFeedbackDialog(sUserName, sMessageToShow, ex1);
+				SendFeedbackDialog dlgFeedback = new SendFeedbackDialog(sUserName, sMessageToShow, exOuter);
 				dlgFeedback.ShowDialog();
 			}
 			

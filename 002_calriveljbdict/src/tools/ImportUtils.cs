@@ -293,10 +293,10 @@ namespace calrivel.jbdict.tools
 				bwFile.Write("JB".ToCharArray());
 
 				// 2. Dictionary words count
-				bwFile.Write((int)0);
+				bwFile.Write(0);
 
 				// 3. First dictionary word (PLACEHOLDER)
-				bwFile.Write((int)0);
+				bwFile.Write(0);
 
 				// 4. File version
 				bwFile.Write((short)2);

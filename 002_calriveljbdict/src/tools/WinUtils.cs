@@ -88,19 +88,19 @@ namespace calrivel.jbdict.tools
 
 		public static Process RunWinProcess(string sExecFileName, string sArguments, string sWorkDir)
 		{
-			ProcessStartInfo psiTesseract = new ProcessStartInfo();
-			psiTesseract.UseShellExecute     = false;
-			psiTesseract.RedirectStandardOutput = false;
-			psiTesseract.RedirectStandardError  = false;
-			psiTesseract.CreateNoWindow         = false;
+			ProcessStartInfo psi = new ProcessStartInfo();
+			psi.UseShellExecute     = false;
+			psi.RedirectStandardOutput = false;
+			psi.RedirectStandardError  = false;
+			psi.CreateNoWindow         = false;
 
-			psiTesseract.FileName = sExecFileName;
-			psiTesseract.Arguments = (sArguments != null && sArguments.Length > 0) ? sArguments : "";
+			psi.FileName = sExecFileName;
+			psi.Arguments = (sArguments != null && sArguments.Length > 0) ? sArguments : "";
 			// An empty or null working directory falls back to the application's executable
 			// folder.
-			psiTesseract.WorkingDirectory = (sWorkDir != null && sWorkDir.Length > 0) ? sWorkDir : Globals.GetAppExecDir();
+			psi.WorkingDirectory = (sWorkDir != null && sWorkDir.Length > 0) ? sWorkDir : Globals.GetAppExecDir();
             
-			return Process.Start(psiTesseract);
+			return Process.Start(psi);
 		}
 
 		//--------------------------------------------------------------
@@ -279,15 +279,15 @@ namespace calrivel.jbdict.tools
 		{
 			// The buffer holds 2050 characters while only 2048 are requested, so GetWindowText
 			// never fills it completely. Windows with an empty title are skipped.
-			StringBuilder sWindowsTitle = new StringBuilder(2050);
-			GetWindowText(hwnd, sWindowsTitle, 2048);
-			if (sWindowsTitle.Length < 1)
+			StringBuilder sbWindowTitle = new StringBuilder(2050);
+			GetWindowText(hwnd, sbWindowTitle, 2048);
+			if (sbWindowTitle.Length < 1)
 				return true;
 
 			// Matches by prefix of the trimmed title, so the first enumerated window whose title
 			// starts with the requested text wins. Returning false stops EnumWindows at that
 			// window.
-			if (sWindowsTitle.ToString().Trim().StartsWith(sWindowTitle))
+			if (sbWindowTitle.ToString().Trim().StartsWith(sWindowTitle))
 			{
 				hWND = hwnd;
 				return false;
