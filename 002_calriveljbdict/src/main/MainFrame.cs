@@ -1962,17 +1962,17 @@ namespace calrivel.jbdict.main
                 if (alDictTrans.Count <= 1 || dbOnlyProv != null)
                 {
                     // Check the one
-                    foreach (ToolStripMenuItem tsmiTran in this.menuDictionarySelect.DropDownItems)
+                    foreach (ToolStripMenuItem tsmiDict in this.menuDictionarySelect.DropDownItems)
                     {
-                        tsmiTran.Checked = false;
-                        DictTranslationData oDictTrans = (DictTranslationData)tsmiTran.Tag;
+                        tsmiDict.Checked = false;
+                        DictTranslationData oDictTrans = (DictTranslationData)tsmiDict.Tag;
                         IDictionaryProvider dbProv = oDictTrans != null ? oDictTrans.DictProvider : null;
-                        String sDict = tsmiTran.Text;
+                        String sDict = tsmiDict.Text;
                         if (dbProv == null || sDict == null || sDict.Length == 0)
                         {
                             continue;
                         }
-                        tsmiTran.Checked = dbProv.Equals(this.providerSelected) &&
+                        tsmiDict.Checked = dbProv.Equals(this.providerSelected) &&
                                           oDictTrans.TranslationName.Equals(this.sTranNameSelected) &&
                                           sDict.Equals(this.sDictNameSelected);
                     }
@@ -2819,19 +2819,19 @@ namespace calrivel.jbdict.main
         {
             try
             {
-                String sHowtofile = Globals.GetAppExecDir() + Path.DirectorySeparatorChar + "help" + Path.DirectorySeparatorChar + "howtos" + Path.DirectorySeparatorChar + sHowtoFile;
-                if (!File.Exists(sHowtofile))
+                String sHowtoPath = Globals.GetAppExecDir() + Path.DirectorySeparatorChar + "help" + Path.DirectorySeparatorChar + "howtos" + Path.DirectorySeparatorChar + sHowtoFile;
+                if (!File.Exists(sHowtoPath))
                 {
-                    throw new Exception("Cannot find manual: " + sHowtofile);
+                    throw new Exception("Cannot find manual: " + sHowtoPath);
                 }
                 // Checked first so the user gets a clear message when no program opens this file
                 // type.
-                String str_App = WinUtils.GetDocShellOpenerApp(sHowtofile);
+                String str_App = WinUtils.GetDocShellOpenerApp(sHowtoPath);
                 if (str_App == null || str_App.Length == 0)
                 {
-                    throw new Exception("No application configured to open manual: " + sHowtofile);
+                    throw new Exception("No application configured to open manual: " + sHowtoPath);
                 }
-                WinUtils.RunShellProcess(sHowtofile, null);
+                WinUtils.RunShellProcess(sHowtoPath, null);
             }
             catch (Exception ex)
             {

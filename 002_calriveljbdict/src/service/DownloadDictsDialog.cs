@@ -551,9 +551,9 @@ namespace calrivel.jbdict.service
         {
             try
             {
-                string aDir = Globals.GetAppTempDir();
+                string saveDir = Globals.GetAppTempDir();
                 fileDownloader =
-                    new FileDownloader(sDownloadLink, aDir);
+                    new FileDownloader(sDownloadLink, saveDir);
                 fileDownloader.DownloadProgressChanged +=
                     new FileDownloader._delDownloadProgressChanged(fd_DownloadProgressChanged);
 
@@ -586,7 +586,7 @@ namespace calrivel.jbdict.service
         }
 
         private void fd_DownloadProgressChanged(
-            FileDownloader thread, int progressPercent,
+            FileDownloader downloader, int progressPercent,
             long sizeDownload, long sizeFile)
         {
             // Called from the downloader; ReportProgress moves the value to the UI thread.

@@ -302,7 +302,7 @@ namespace calrivel.jbdict.service
             }
         }
 
-        private void fd_DownloadProgressChanged(FileDownloader thread, int progressPercent,
+        private void fd_DownloadProgressChanged(FileDownloader downloader, int progressPercent,
             long sizeDownload, long sizeFile)
         {
             if (worker.IsBusy)

@@ -129,12 +129,12 @@ namespace calrivel.jbdict.uploader
             // Copies the stream in 50000-byte chunks until Read returns 0, so everything from the
             // stream's current position onward is sent.
             byte[] data = new byte[50000];
-            int iTotalRead = 0;
+            int iRead = 0;
             long lTotalWrote = 0;
-            while ((iTotalRead = fileStream.Read(data, 0, data.Length)) > 0)
+            while ((iRead = fileStream.Read(data, 0, data.Length)) > 0)
             {
-                memStream.Write(data, 0, iTotalRead);
-                lTotalWrote += iTotalRead;
+                memStream.Write(data, 0, iRead);
+                lTotalWrote += iRead;
             }
             // Ends the file bytes with a line break so the next delimiter starts on its own line.
             this.NewLine();

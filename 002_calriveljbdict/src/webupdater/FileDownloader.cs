@@ -11,7 +11,7 @@ namespace calrivel.jbdict.webupdater
 	/// </summary>
 	public class FileDownloader
 	{
-		public delegate void _delDownloadProgressChanged(FileDownloader thread, int progressPercent, long sizeDownload, long sizeFile);
+		public delegate void _delDownloadProgressChanged(FileDownloader downloader, int progressPercent, long sizeDownload, long sizeFile);
 		public event _delDownloadProgressChanged DownloadProgressChanged;
 
 		private string sUrl;

@@ -196,7 +196,7 @@ namespace calrivel.jbdict.webupdater
             }
         }
 
-        void fd_DownloadProgressChanged(FileDownloader thread, int progressPercent, long sizeDownload, long sizeFile)
+        void fd_DownloadProgressChanged(FileDownloader downloader, int progressPercent, long sizeDownload, long sizeFile)
         {
             if (worker.IsBusy)
             {
